@@ -1,0 +1,66 @@
+using System.Collections;
+using UnityEngine;
+
+public class ColliderTimer : MonoBehaviour {
+
+    LevelManager LM;
+
+
+
+    private bool paused;
+
+    public static StandardDelegate StopTime;
+    public static StandardDelegate GameWinner;
+
+    private void Awake()
+    {
+        LM = FindObjectOfType<LevelManager>();
+
+    }
+
+   /// <summary>
+   /// GameWinner fires for any collider entering, not only the player, and needs a subscriber.
+   /// </summary>
+   void OnTriggerEnter(Collider other)
+    {
+        
+        GameWinner();
+        if (other.tag.Equals("Player"))
+        {
+            StopTime();
+            StartCoroutine(TimeExit());
+        }
+    }
+    private void OnTriggerExit(Collider other)
+    {
+        if (other.tag.Equals("Player"))
+        {
+            // Leaving the trigger cancels the pending exit countdown.
+            StopAllCoroutines();
+        }
+    }
+    public void ExitLevel()
+    {
+        LM.ExitLevel();
+    }
+    IEnumerator TimeExit()
+    {
+        float seconds = 0;
+
+        // seconds never goes negative, so the coroutine keeps calling ExitLevel every frame after
+        // 2 s until it is stopped.
+        while (seconds >= 0)
+        {
+            seconds += paused ? 0 : Time.deltaTime;
+
+            if (seconds >= 2)
+            {
+                ExitLevel();
+            }
+            yield return null;
+
+        }
+
+
+    }
+}

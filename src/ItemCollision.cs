@@ -1,0 +1,62 @@
+using UnityEngine;
+
+public class ItemCollision : MonoBehaviour
+{
+    [SerializeField]
+    private ParticleSystem shield;
+
+    [SerializeField]
+    private ParticleSystem coin;
+
+    [SerializeField]
+    private ParticleSystem life;
+
+    [SerializeField]
+    private GameObject fragObj;
+
+    private void Awake()
+    {
+        CollectableItem.GetItem += PlayParticles;
+        // The frag takes the key's mesh so the effect matches the collected key. aux.mesh gives an
+        // instance of that mesh.
+        GameObject dragonKey = GameObject.FindGameObjectWithTag("DragonKey");
+
+        if (dragonKey != null)
+        {
+            MeshFilter aux;
+            aux = dragonKey.GetComponentInChildren<MeshFilter>();
+
+            Mesh fragMesh = aux.mesh;
+            fragObj.GetComponentInChildren<MeshFilter>().sharedMesh = fragMesh;
+
+        }
+    }
+
+    private void OnDestroy()
+    {
+        CollectableItem.GetItem -= PlayParticles;
+    }
+
+    private void PlayParticles(string stringParam)
+    {
+        switch (stringParam)
+        {
+            case "DragonKey":
+                fragObj.SetActive(true);
+                break;
+            case "Shield":
+                shield.Play();
+                break;
+            case "ItemLife":
+                coin.Play();
+                break;
+            case "Life":
+                life.Play();
+                break;
+            // Activator plays no effect. Unknown names are ignored.
+            case "Activator":
+                break;
+        }
+    }
+
+}

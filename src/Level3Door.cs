@@ -1,0 +1,60 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+public class Level3Door : MonoBehaviour
+{
+    #region Atributos
+    private Transform StatsLevel;
+    public static ByteDelegate IndexNum;
+    public static ByteDelegate setIndex;
+    public static StandardDelegate Reset;
+    /// <summary>
+    /// The Action press loads the level only while this is true.
+    /// </summary>
+    [SerializeField] private bool LevelUnlocked;
+    /// <summary>
+    /// One-based; MenuAchiev3 subtracts 1 to get the save slot.
+    /// </summary>
+    private byte index = 3;
+    [SerializeField][Tooltip ("Player's tag")]private string playerTag = "Player";
+    #endregion
+    
+    #region Metodos
+    private void Awake(){
+        // The panel must be active here for the tag search to find it; Start hides it afterwards.
+        StatsLevel = GameObject.FindWithTag("Level3").GetComponent<Transform>();
+    }
+
+    private void Start(){
+        StatsLevel.gameObject.SetActive(false);
+    }
+
+    void UnlockLevel()
+    {
+        LevelUnlocked = true; 
+    }
+
+    private void OnTriggerEnter(Collider other) {
+        if(other.tag.Equals(playerTag)){
+            StatsLevel.gameObject.SetActive(true);
+            // MenuAchiev3 fills the panel with this level's coins, time and key.
+            setIndex(index);
+        }
+    }
+    private void OnTriggerExit(Collider other) {
+        if(other.tag.Equals(playerTag)){
+            // Clears trophies shown for this level.
+            Reset();
+            StatsLevel.gameObject.SetActive(false);
+        }
+    }
+
+    void OnTriggerStay(Collider other) {
+        if(other.tag.Equals(playerTag) && Input.GetButtonDown("Action") && LevelUnlocked)
+        {
+            // Raised before the scene load so GameManager records which level was chosen.
+            IndexNum(index);
+            SceneManager.LoadSceneAsync("Loading");
+        }
+    }
+    #endregion
+}

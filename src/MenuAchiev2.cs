@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class MenuAchiev2 : MonoBehaviour
+{
+    #region Atributos
+    private GameManager GM;
+    private GameObject Key;
+    #endregion
+    #region Eventos
+    public static ByteByteDelegate setCoins;
+    public static stringByteDelegate setTime;
+    public static StandardDelegate setKey;
+    #endregion 
+
+    #region Metodos
+    private void Awake()
+    {
+        GM = FindObjectOfType<GameManager>();
+        Level2Door.setIndex += GetIndex;
+    }
+    /// <summary>
+    /// Door number 2 becomes save slot 1. Coins and time are always sent; the key only if
+    /// collected.
+    /// </summary>
+    void GetIndex(byte index)
+    {
+        index -= 1;
+        setCoins(GM.GetCoinsLevel(index), index);
+        setTime(GM.GetTimeLevel(index), index);
+        if(GM.GetDragonKeys(index)){
+            setKey();
+        }
+    }
+    #endregion
+}

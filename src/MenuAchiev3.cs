@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class MenuAchiev3 : MonoBehaviour
+{
+    #region Atributos
+    private GameManager GM;
+    private GameObject Key;
+    #endregion 
+    #region Eventos
+    public static ByteByteDelegate setCoins;
+    public static stringByteDelegate setTime;
+    public static StandardDelegate setKey;
+    #endregion
+    #region Metodos
+    private void Awake()
+    {
+        GM = FindObjectOfType<GameManager>();
+        Level3Door.setIndex += GetIndex;
+    }
+    /// <summary>
+    /// Door number 3 becomes save slot 2. Coins and time are always sent; the key only if
+    /// collected.
+    /// </summary>
+    void GetIndex(byte index)
+    {
+        index -= 1;
+        setCoins(GM.GetCoinsLevel(index), index);
+        setTime(GM.GetTimeLevel(index), index);
+        if(GM.GetDragonKeys(index)){
+            setKey();
+        }
+    }
+    #endregion
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class SimpleCameraScript : MonoBehaviour
+{
+    [SerializeField]
+    private Transform player;
+
+    private void LateUpdate()
+    {
+        // Looks at the player before following, so the view angle is based on this frame's player
+        // position.
+        transform.LookAt(player.position);
+
+        transform.position = new Vector3(player.position.x, transform.position.y, transform.position.z);
+    }
+}
