@@ -1,0 +1,8 @@
+public static partial class Scenes
+{
+    static void MainMenu() { }
+    static void Level1() { }
+    static void Level2() { }
+    static void LevelSelection() { }
+    static void Loading() { }
+}

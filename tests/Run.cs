@@ -1,0 +1,47 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Runs the start command (the built example) on a scene with an input text, HOME in a temporary folder.</summary>
+public sealed class Run
+{
+    public readonly string Home = Directory.CreateTempSubdirectory("game-home").FullName;
+    public string Output { get; private set; }
+
+    public string Scene(string scene, string input)
+    {
+        string file = Path.Combine(Home, "input.txt");
+        File.WriteAllText(file, input);
+        var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
+        info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
+        info.ArgumentList.Add(scene);
+        info.ArgumentList.Add(file);
+        info.Environment["HOME"] = Home;
+        using (var p = Process.Start(info))
+        {
+            var error = p.StandardError.ReadToEndAsync();
+            Output = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            Assert.True(p.ExitCode == 0, Output + error.Result);
+        }
+        Assert.DoesNotContain("Exception", Output);
+        return Output;
+    }
+
+    /// <summary>Runs the game's own SaveLoad with HOME pointed at this run's folder.</summary>
+    public T WithHome<T>(Func<T> action)
+    {
+        var ruta = typeof(SaveLoad).GetField("ruta", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+        string home = Environment.GetEnvironmentVariable("HOME");
+        Environment.SetEnvironmentVariable("HOME", Home);
+        ruta.SetValue(null, null);
+        try { return action(); }
+        finally { ruta.SetValue(null, null); Environment.SetEnvironmentVariable("HOME", home); }
+    }
+
+    public void WriteSave(Game game) { WithHome(() => { SaveLoad.Save(game); return 0; }); }
+    public Game ReadSave() { return WithHome(SaveLoad.Load); }
+}
