@@ -35,11 +35,9 @@ public class ColliderLever : MonoBehaviour
     
     void MovingDoor()
     {
-        // The loop variable is bumped by the door's height each pass, so the door itself is never
-        // moved.
         for (float i = 0; i < 4; i++)
         {
-            i += Door.transform.position.y;
+            Door.transform.position += Vector3.up;
         }
     }
 }

@@ -139,6 +139,8 @@ public class LevelManager : MonoBehaviour
 		{
 			case "DragonKey":
 				keyStone = true;
+				if (GetKey != null)
+					GetKey();
 				break;
 			case "Shield":
 				shield = true;
