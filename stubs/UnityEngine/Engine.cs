@@ -265,7 +265,9 @@ namespace UnityEngine
                 {
                     Collider a = all[i], b = all[j];
                     if (!(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject) continue;
-                    if (a.GetComponentInParent<Rigidbody>() == null && b.GetComponentInParent<Rigidbody>() == null) continue;
+                    Rigidbody ra = a.GetComponentInParent<Rigidbody>(), rb = b.GetComponentInParent<Rigidbody>();
+                    // Colliders of one rigidbody are one body and do not touch each other.
+                    if ((ra == null && rb == null) || ra == rb) continue;
                     if (a.bounds.Intersects(b.bounds)) now.Add((a, b));
                 }
             var before = touching;
