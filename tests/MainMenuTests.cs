@@ -43,7 +43,7 @@ public class MainMenuTests
         var output = run.Scene("MainMenu", ToMenu + "1 Submit\n30\nshow\n100\n");
         Assert.Contains("BlackPanel (0, 0) image alpha 0.5", Shows(output)[0]);
         Assert.EndsWith("scene loaded: levelselection\n", output);
-        string file = Path.Combine(run.Home, "Documents/My Games/Dragons Ruin/savedGames.dr");
+        string file = run.SaveFile;
         Assert.Equal("{\"index\":0,\"CoinsLevel\":[0,0,0],\"TimeLevel\":[\"0000\",\"0000\",\"0000\"],\"DragonKeys\":[false,false,false],\"itemsLifes\":0,\"lifes\":3}",
             File.ReadAllText(file));
     }
@@ -68,7 +68,7 @@ public class MainMenuTests
     {
         var run = new Run();
         run.WriteSave(new Game());
-        File.WriteAllText(Path.Combine(run.Home, "Documents/My Games/Dragons Ruin/savedGames.dr"), "not json");
+        File.WriteAllText(run.SaveFile, "not json");
         Assert.Contains("CONTINUE\" not interactable", run.Scene("MainMenu", ToMenu + "show\n"));
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -41,6 +42,9 @@ public sealed class Run
         try { return action(); }
         finally { ruta.SetValue(null, null); Environment.SetEnvironmentVariable("HOME", home); }
     }
+
+    /// <summary>The save file that SaveLoad wrote under this HOME.</summary>
+    public string SaveFile { get { return Directory.GetFiles(Home, "savedGames.dr", SearchOption.AllDirectories).Single(); } }
 
     public void WriteSave(Game game) { WithHome(() => { SaveLoad.Save(game); return 0; }); }
     public Game ReadSave() { return WithHome(SaveLoad.Load); }
