@@ -60,5 +60,6 @@ public class ScriptVideo : MonoBehaviour
     {
         player.Stop();
         VideoOff();
+        M.ToGame();
     }
 }
