@@ -33,7 +33,7 @@ public static partial class Scenes
         video.AddComponent<VideoPlayer>().length = 10;
         video.AddComponent<ScriptVideo>();
 
-        var cam = Host.Obj("Camera", null, 0, 3);
+        var cam = Host.Obj("Camera");
         cam.transform.position = new Vector3(0, 3, -10);
         cam.AddComponent<Camera>();
         cam.AddComponent<SimpleCameraScript>().Set("player", player.transform);
