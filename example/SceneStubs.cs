@@ -1,7 +1,6 @@
 public static partial class Scenes
 {
     static void MainMenu() { }
-    static void Level1() { Parts.Block("Floor", -10, 0, 40, 1); Parts.Player(0, 1); Parts.LevelCamera(-10, 30); }
     static void Level2() { }
     static void LevelSelection() { }
     static void Loading() { }

@@ -27,7 +27,7 @@ public class ItemCollision : MonoBehaviour
             aux = dragonKey.GetComponentInChildren<MeshFilter>();
 
             Mesh fragMesh = aux.mesh;
-            fragObj.GetComponentInChildren<MeshFilter>().sharedMesh = fragMesh;
+            fragObj.GetComponentInChildren<MeshFilter>(true).sharedMesh = fragMesh;
 
         }
     }

@@ -247,6 +247,7 @@ public class LevelManager : MonoBehaviour
 	public void RestartLevel()
 	{
 		keyStone = false;
+		Coins = 0;
 		// Restarting takes the lives and items back to the values stored in the GameManager when
 		// the level began.
 		itemsLifes = GM.GetitemsLifes();
