@@ -1,0 +1,125 @@
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>Level1 started directly (no GameManager: 3 lives, 0 items); map in the README.</summary>
+public class LevelTests
+{
+    static string[] Shows(string output) { return output.Split("--- show").Skip(1).ToArray(); }
+
+    /// <summary>The line of the first object of that name in a show, trimmed, or null.</summary>
+    static string Line(string show, string name)
+    {
+        return show.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + " ("));
+    }
+
+    static float Pos(string line, int axis)
+    {
+        var m = Regex.Match(line, @"\((-?[\d.]+), (-?[\d.]+)\)");
+        return float.Parse(m.Groups[axis + 1].Value, CultureInfo.InvariantCulture);
+    }
+
+    [Fact]
+    public void L1_WalkJumpFloorsWallsCeilingAndCamera()
+    {
+        var s = Shows(new Run().Scene("Level1",
+            "20\n1 Jump\n5\nshow\n20\nshow\n" +         // a tap
+            "10\n10 Horizontal=1\nshow\n26 Horizontal=1\n20 Jump\nshow\n16\n" + // held under the ceiling
+            "24 Horizontal=1\n36 Horizontal=1 Jump\n30\nshow\n" + // held onto the ledge
+            "200 Horizontal=-1\nshow\n"));              // to the left wall
+        Assert.InRange(Pos(Line(s[0], "Player"), 1), 0.5f, 1);
+        Assert.Contains("jumping", Line(s[0], "Model"));
+        Assert.Contains("particles playing", Line(s[0], "JumpDust"));
+        Assert.Contains("[grounded] playing landing", Line(s[1], "Model"));
+        Assert.DoesNotContain("particles", Line(s[1], "JumpDust"));
+        Assert.Contains("playing footsteps", Line(s[2], "Model"));
+        Assert.InRange(Pos(Line(s[3], "Player"), 1), 0.5f, 0.81f);
+        Assert.Equal(2.51f, Pos(Line(s[4], "Player"), 1), 2);
+        Assert.Contains("rotation (0, 90, 0)", Line(s[4], "Model"));
+        Assert.Equal(-5.59f, Pos(Line(s[5], "Player"), 0), 2);
+        Assert.Contains("rotation (0, 270, 0) animator speed 1 [grounded, speed=1]", Line(s[5], "Model"));
+        Assert.InRange(Pos(Line(s[5], "Camera"), 0), -6, -5);
+    }
+
+    [Fact]
+    public void L2_AttackHitboxFollowsTheClipEventsWithACooldown()
+    {
+        var s = Shows(new Run().Scene("Level1", "20\n1 Fire1\n8\nshow\n12\nshow\n3\n1 Fire1\n8\nshow\n10\n1 Fire1\n8\nshow\n"));
+        Assert.Equal("Hitbox (0.8, 0.91)", Line(s[0], "Hitbox"));
+        Assert.Contains("[trigger attack, grounded] playing sword swing", Line(s[0], "Model"));
+        Assert.Null(Line(s[1], "Hitbox"));
+        Assert.Null(Line(s[2], "Hitbox"));   // pressed 0.4 s after the first: cooldown
+        Assert.NotNull(Line(s[3], "Hitbox")); // 0.7 s after
+    }
+
+    [Fact]
+    public void L3_ItemsCountPlayTheirEffectsAndTheShieldTakesTheFire()
+    {
+        var s = Shows(new Run().Scene("Level1", "20\n40 Horizontal=-1\nshow\n175 Horizontal=1\nshow\n80 Horizontal=1\nshow\n30 Horizontal=1\nshow\n"));
+        Assert.Contains("one-shot shield", Line(s[0], "AudioManager"));
+        Assert.Contains("particles playing", Line(s[0], "Shield"));
+        Assert.Contains("text \" x 003\"", Line(s[1], "Coins"));
+        Assert.Contains("one-shot coin", Line(s[1], "AudioManager"));
+        Assert.Contains("particles playing", Line(s[1], "CoinSparkle"));
+        Assert.Contains("rotation (0, 352.5, 0)", Line(s[1], "DragonKey"));
+        Assert.NotEqual(1f, Pos(Line(s[1], "DragonKey"), 1));
+        // past the fire: the shield is gone, the player alive; key and life taken
+        Assert.Null(Line(s[2], "Shield"));
+        Assert.Contains("[trigger damage, grounded, speed=1]", Line(s[2], "Model"));
+        Assert.NotNull(Line(s[2], "KeyFrag"));
+        Assert.Contains("text \" x 04\"", Line(s[2], "Lives"));
+        Assert.Contains("text \"00'' 00' \"", Line(s[3], "TimerText"));
+        Assert.Contains("one-shot activator", Line(s[3], "AudioManager"));
+    }
+
+    [Fact]
+    public void L4_DeathFadesAndResetsTheLevelThenGameOverAndExit()
+    {
+        var run = new Run();
+        var s = Shows(run.Scene("Level1",
+            "20\n40 Horizontal=-1\n290 Horizontal=1\n" + // shield, past the fire to the activator
+            "130 Horizontal=-1\nshow\n60\nshow\n" +        // back into the fire
+            "860 Horizontal=1\nshow\n1 Cancel\n1\nshow\n1 Vertical=-1\n1 Submit\n70\n"));
+        Assert.Contains("collider off", Line(s[0], "Player"));
+        Assert.Contains("dead] playing player death", Line(s[0], "Model"));
+        Assert.DoesNotContain("renderer off", Line(s[0], "SwordDropped"));
+        Assert.InRange(float.Parse(Regex.Match(Line(s[0], "DeathFade"), @"alpha ([\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture), 0.1f, 0.99f);
+        // reset: a life lost, the player back at the start, items back but Life, the clock hidden
+        Assert.Contains("text \" x 03\"", Line(s[1], "Lives"));
+        Assert.Equal(0, Pos(Line(s[1], "Player"), 0));
+        foreach (var item in new[] { "Shield", "Coin", "DragonKey", "Activator" }) Assert.NotNull(Line(s[1], item));
+        Assert.Null(Line(s[1], "Life"));
+        Assert.Null(Line(s[1], "Timer"));
+        Assert.Null(Line(s[1], "KeyFrag"));
+        Assert.Contains("renderer off", Line(s[1], "SwordDropped"));
+        // four more deaths: game over, stats hidden, restart selected; Cancel cannot pause it
+        Assert.Contains("Restart (0, 0) selected", Line(s[2], "Restart"));
+        Assert.Null(Line(s[2], "Stats"));
+        Assert.Contains("one-shot game over music", Line(s[2], "Music"));
+        Assert.Null(Line(s[3], "PauseMenu"));
+        Assert.Contains("scene loaded: levelselection", run.Output);
+    }
+
+    [Fact]
+    public void L6_PauseFreezesShowsTheSettingsAndSavesThemOnResume()
+    {
+        var run = new Run();
+        var s = Shows(run.Scene("Level1",
+            "20\n10 Horizontal=1\n1 Cancel\n30 Horizontal=1\nshow\n" +
+            "1 Vertical=-1\n1 Submit\n1\n1 Vertical=-1\n1\n1 Vertical=-1\n1\n1 Horizontal=-1\n1\nshow\n1 Cancel\n10 Horizontal=1\nshow\n"));
+        Assert.Contains("Resume (0, 0) selected", Line(s[0], "Resume"));
+        Assert.Contains("animator speed 0", Line(s[0], "Model"));
+        Assert.Contains("text \"1920x1080\"", Line(s[0], "ResolutionText"));
+        Assert.Equal(Line(s[0], "Player"), Line(s[1], "Player"));
+        Assert.Contains("text \"1280x720\"", Line(s[1], "ResolutionText"));
+        Assert.Contains("slider 0.9 selected", Line(s[1], "SFX"));
+        Assert.Contains("SFXVol=-8", s[1]);
+        Assert.Null(Line(s[2], "PauseMenu"));
+        Assert.Contains("animator speed 1", Line(s[2], "Model"));
+        Assert.NotEqual(Line(s[1], "Player"), Line(s[2], "Player"));
+        var next = Shows(run.Scene("Level1", "20\n1 Cancel\n5\nshow\n"));
+        Assert.Contains("text \"1280x720\"", Line(next[0], "ResolutionText"));
+        Assert.Contains("slider 0.9", Line(next[0], "SFX"));
+    }
+}
