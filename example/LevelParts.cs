@@ -75,11 +75,9 @@ public static class LevelParts
     /// <summary>Vertical navigation down the list and back up.</summary>
     static void Chain(params Selectable[] items)
     {
-        for (int i = 1; i < items.Length; i++)
-        {
-            items[i - 1].navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnUp = items[i - 1].navigation.selectOnUp, selectOnDown = items[i] };
-            items[i].navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnUp = items[i - 1] };
-        }
+        for (int i = 0; i < items.Length; i++)
+            items[i].navigation = new Navigation { mode = Navigation.Mode.Explicit,
+                selectOnUp = i > 0 ? items[i - 1] : null, selectOnDown = i + 1 < items.Length ? items[i + 1] : null };
     }
 
     static ParticleSystem Particles(string name, GameObject parent)
