@@ -7,7 +7,7 @@ using Xunit;
 /// the player starts at x 0 and walks one unit in 12 frames.</summary>
 public class HubTests
 {
-    static Run Hub(byte index = 1, byte[] coins = null, string[] times = null, bool[] keys = null)
+    internal static Run Hub(byte index = 1, byte[] coins = null, string[] times = null, bool[] keys = null)
     {
         var run = new Run();
         run.WriteSave(new Game { index = index, CoinsLevel = coins ?? new byte[3], TimeLevel = times ?? new[] { "0000", "0000", "0000" }, DragonKeys = keys ?? new bool[3] });

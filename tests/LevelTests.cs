@@ -76,7 +76,7 @@ public class LevelTests
     [Fact]
     public void L4_DeathFadesAndResetsTheLevelThenGameOverAndExit()
     {
-        var run = new Run();
+        var run = HubTests.Hub();
         var s = Shows(run.Scene("Level1",
             "20\n40 Horizontal=-1\n290 Horizontal=1\n" + // shield, past the fire to the activator
             "130 Horizontal=-1\nshow\n60\nshow\n" +        // back into the fire
