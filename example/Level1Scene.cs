@@ -1,5 +1,6 @@
 // Level1 (build index 1): the common level parts, then a floor, walls, a ceiling and a ledge, the
-// items (each a CollectableItem child under a bobbing, spinning parent), a fire and the goal.
+// items (each a CollectableItem child under a bobbing, spinning parent), a fire, the props and
+// hazards (Level1Props) and the goal.
 // The map with x positions is in the README.
 using UnityEngine;
 
@@ -7,10 +8,10 @@ public static partial class Scenes
 {
     static void Level1()
     {
-        LevelParts.Build(0, 1, -6, 30);
-        Parts.Block("Floor", -7, 0, 38, 1);
+        LevelParts.Build(0, 1, -6, 56);
+        Parts.Block("Floor", -7, 0, 64, 1);
         Parts.Block("WallLeft", -7, 6, 1, 6);
-        Parts.Block("WallRight", 30, 6, 1, 6);
+        Parts.Block("WallRight", 56, 6, 1, 6);
         Parts.Block("Ceiling", 1.5f, 3.6f, 3, 1);
         Parts.Block("Ledge", 7, 2.5f, 3, 0.3f);
 
@@ -24,7 +25,8 @@ public static partial class Scenes
         var fire = Host.Obj("Fire", null, 13, 0.5f);
         fire.Box(1, 1, true);
         fire.AddComponent<FireKillCollider>();
-        var goal = Host.Obj("Goal", null, 26, 1.5f);
+        Level1Props();
+        var goal = Host.Obj("Goal", null, 53, 1.5f);
         goal.Box(1, 3, true);
         goal.AddComponent<ColliderTimer>();
     }
