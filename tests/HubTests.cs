@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Run;
 
 /// <summary>The level selection hub and the loading screen. Doors 1, 2, 3 and the boss door stand at x 6, 12, 18, 26;
 /// the player starts at x 0 and walks one unit in 12 frames.</summary>
@@ -13,9 +14,6 @@ public class HubTests
         run.WriteSave(new Game { index = index, CoinsLevel = coins ?? new byte[3], TimeLevel = times ?? new[] { "0000", "0000", "0000" }, DragonKeys = keys ?? new bool[3] });
         return run;
     }
-
-    /// <summary>The screens printed by `show`, in order.</summary>
-    static string[] Shows(string output) { return output.Split("--- show").Skip(1).ToArray(); }
 
     /// <summary>n presses down the pause panel's buttons.</summary>
     static string Down(int n) { return string.Concat(Enumerable.Repeat("1 Vertical=-1\n1\n", n)); }
@@ -29,22 +27,17 @@ public class HubTests
     }
 
     [Fact]
-    public void H1_ASecondCopyFromALaterHubVisitIsDestroyed()
+    public void L5_TheGoalStoresTheResultsInTheManagerThatSurvivesAndTheHubShowsThem()
     {
-        var run = Hub(coins: new byte[] { 12, 0, 0 });
-        Engine.Reset();
-        Scenes.Register();
-        try
-        {
-            run.WithHome(() => { Engine.LoadScene("levelselection"); Engine.Frame(); return 0; });
-            var kept = UnityEngine.Object.FindObjectOfType<GameManager>();
-            kept.SetCoinsLevel(40, 0);
-            run.WithHome(() => { Engine.LoadScene("levelselection"); Engine.Frame(); return 0; });
-            var left = UnityEngine.Object.FindObjectsOfType(typeof(GameManager));
-            Assert.Same(kept, Assert.Single(left));
-            Assert.Equal(40, kept.GetCoinsLevel(0));
-        }
-        finally { Engine.Reset(); }
+        // door 1, then Level1: over the fire, the key, the key door, the lever, past the spear to the goal
+        var shows = Shows(Hub().Scene("levelselection", "72 Horizontal=1\n1 Action\n125\n20\n130 Horizontal=1\n12 Horizontal=1 Jump\n" +
+            "160 Horizontal=1\n1 Action\n50 Horizontal=1\n1 Action\n220 Horizontal=1\n62\n80 Horizontal=1\nshow\n200\n72 Horizontal=1\n1\nshow\n"));
+        Assert.Contains("one-shot won music", shows[0]);
+        Assert.Contains("levelselection)\nGameManager (0, 0)\nEventSystem", shows[1]);
+        Assert.Single(shows[1].Split("GameManager").Skip(1));
+        Assert.Contains("Coins (6, 5) text \"03/97\"", shows[1]);
+        Assert.Contains("Time (6, 4) text \"00'' 08 '\"", shows[1]);
+        Assert.Contains("Key (8, 5) image alpha 1", shows[1]);
     }
 
     [Fact]

@@ -2,24 +2,11 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Run;
 
 /// <summary>Level1 started directly (no GameManager: 3 lives, 0 items); map in the README.</summary>
 public class LevelTests
 {
-    internal static string[] Shows(string output) { return output.Split("--- show").Skip(1).ToArray(); }
-
-    /// <summary>The line of the first object of that name in a show, trimmed, or null.</summary>
-    internal static string Line(string show, string name)
-    {
-        return show.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + " ("));
-    }
-
-    internal static float Pos(string line, int axis)
-    {
-        var m = Regex.Match(line, @"\((-?[\d.]+), (-?[\d.]+)\)");
-        return float.Parse(m.Groups[axis + 1].Value, CultureInfo.InvariantCulture);
-    }
-
     [Fact]
     public void L1_WalkJumpFloorsWallsCeilingAndCamera()
     {
@@ -99,6 +86,19 @@ public class LevelTests
         Assert.Contains("one-shot game over music", Line(s[2], "Music"));
         Assert.Null(Line(s[3], "PauseMenu"));
         Assert.Contains("scene loaded: levelselection", run.Output);
+    }
+
+    [Fact]
+    public void L4_RestartThroughTheHubBringsBackTheLivesAndItemsTheLevelBeganWith()
+    {
+        var run = new Run();
+        run.WriteSave(new Game { index = 1, CoinsLevel = new byte[3], TimeLevel = new[] { "0000", "0000", "0000" }, DragonKeys = new bool[3], itemsLifes = 7 });
+        var s = Shows(run.Scene("levelselection", "72 Horizontal=1\n1 Action\n125\n20\n1100 Horizontal=1\nshow\n1 Submit\n30\nshow\n"));
+        Assert.Contains("Restart (0, 0) selected", Line(s[0], "Restart"));
+        Assert.Null(Line(s[0], "Stats"));
+        Assert.Contains("text \" x 03\"", Line(s[1], "Lives"));
+        Assert.Contains("text \" x 7\"", Line(s[1], "Coins"));
+        Assert.NotNull(Line(s[1], "Life"));
     }
 
     [Fact]

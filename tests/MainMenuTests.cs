@@ -1,13 +1,13 @@
 using System.IO;
 using System.Linq;
 using Xunit;
+using static Run;
 
 public class MainMenuTests
 {
     /// <summary>Skips the logos with Submit, waits for "press start", opens the main menu.</summary>
     const string ToMenu = "150\n1 Submit\n70\n1 Submit\n40\n";
 
-    static string[] Shows(string output) { return output.Split("--- show").Skip(1).ToArray(); }
 
     [Fact]
     public void M1_IntroFadesLogosAndTitleThenPressStartOpensMenuWithNewGameSelected()

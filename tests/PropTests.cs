@@ -1,4 +1,5 @@
 using Xunit;
+using static Run;
 using static LevelTests;
 
 /// <summary>Level1's props and hazards (job L7), started directly; map in the README.</summary>

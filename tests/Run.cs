@@ -43,6 +43,22 @@ public sealed class Run
         finally { ruta.SetValue(null, null); Environment.SetEnvironmentVariable("HOME", home); }
     }
 
+    /// <summary>The screens printed by `show`, in order.</summary>
+    public static string[] Shows(string output) { return output.Split("--- show").Skip(1).ToArray(); }
+
+    /// <summary>The line of the first object of that name in a show, trimmed, or null.</summary>
+    public static string Line(string show, string name)
+    {
+        return show.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + " ("));
+    }
+
+    /// <summary>The x (axis 0) or y (axis 1) of an object's line.</summary>
+    public static float Pos(string line, int axis)
+    {
+        var m = System.Text.RegularExpressions.Regex.Match(line, @"\((-?[\d.]+), (-?[\d.]+)\)");
+        return float.Parse(m.Groups[axis + 1].Value, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
     /// <summary>The save file that SaveLoad wrote under this HOME.</summary>
     public string SaveFile { get { return Directory.GetFiles(Home, "savedGames.dr", SearchOption.AllDirectories).Single(); } }
 
