@@ -48,46 +48,14 @@ public static partial class Scenes
         var panel = Host.Obj("Pause", go.transform);
         var pause = panel.AddComponent<Pause>();
 
-        var resume = HubButton("Resume", panel, 3, null, menu.ToGame);
+        var resume = Parts.Button("Resume", panel, 3, menu.ToGame);
         resume.gameObject.AddComponent<SelecButton>();
-        var resolution = HubButton("Resolution", panel, 2, resume, pause.NextResolution);
-        var resolutionText = Host.Obj("ResolutionText", resolution.transform).AddComponent<TextMeshProUGUI>();
-        var fullscreen = HubButton("Fullscreen", panel, 1, resolution, pause.SwitchFullScreen);
-        var on = Host.Obj("On", fullscreen.transform);
-        on.AddComponent<Image>();
-        var off = Host.Obj("Off", fullscreen.transform);
-        off.AddComponent<Image>();
-        var sfx = Host.Obj("SFX", panel.transform, 0, 0).AddComponent<Slider>();
-        sfx.onValueChanged.AddListener(audio.ChangeSFXVolume);
-        Link(fullscreen, sfx);
-        var music = Host.Obj("Music", panel.transform, 0, -1).AddComponent<Slider>();
-        music.onValueChanged.AddListener(audio.ChangeMusicVolume);
-        Link(sfx, music);
-        var level1 = HubButton("Level1", panel, -2, music, null);
+        var settings = new Parts.Settings(panel, 2, -1, audio, pause.NextResolution, pause.SwitchFullScreen);
+        var level1 = Parts.Button("Level1", panel, -2);
         level1.onClick.AddListener(level1.gameObject.AddComponent<NewGame>().ButtonNewLevel);
-        HubButton("Exit", panel, -3, level1, menu.ExitSelecLevel);
-
-        pause.Set("resumeButton", resume).Set("sfxSlider", sfx).Set("musicSlider", music)
-            .Set("resolutionText", resolutionText).Set("onImage", on).Set("offImage", off);
-    }
-
-    static Button HubButton(string name, GameObject panel, float y, Selectable above, UnityEngine.Events.UnityAction click)
-    {
-        var button = Host.Obj(name, panel.transform, 0, y).AddComponent<Button>();
-        if (click != null) button.onClick.AddListener(click);
-        if (above != null) Link(above, button);
-        return button;
-    }
-
-    /// <summary>Vertical navigation between two selectables, the first above the second.</summary>
-    static void Link(Selectable above, Selectable below)
-    {
-        var nav = above.navigation;
-        nav.selectOnDown = below;
-        above.navigation = nav;
-        nav = below.navigation;
-        nav.selectOnUp = above;
-        below.navigation = nav;
+        Parts.Chain(resume, settings.resolution, settings.fullscreen, settings.sfx, settings.music, level1,
+            Parts.Button("Exit", panel, -3, menu.ExitSelecLevel));
+        settings.SetFields(pause).Set("resumeButton", resume);
     }
 
     /// <summary>Level n's stats panel (tag Leveln) above its door: coins, time with three trophies, the dragon key icon.</summary>

@@ -26,30 +26,21 @@ public static class LevelParts
         var level = Host.Obj("LevelManager").AddComponent<LevelManager>();
 
         var gameOver = Host.Obj("GameOverMenu", canvas.transform);
-        var restart = Button("Restart", gameOver, level.RestartLevel);
+        var restart = Parts.Button("Restart", gameOver, 0, level.RestartLevel);
         restart.gameObject.AddComponent<SelectGO>();
-        Chain(restart, Button("Exit", gameOver, level.ExitLevel));
+        Parts.Chain(restart, Parts.Button("Exit", gameOver, 0, level.ExitLevel));
         gameOver.AddComponent<GameOverMenu>().Set("restartButton", restart);
+
+        Parts.EventSystem();
+        var audio = Parts.Audio(Host.Clip("level music", 60));
 
         var pause = Host.Obj("PauseMenu", canvas.transform);
         var menu = pause.AddComponent<MenuPause>();
-        var resume = Button("Resume", pause, level.ToGame);
+        var resume = Parts.Button("Resume", pause, 0, level.ToGame);
         resume.gameObject.AddComponent<SelecPause>();
-        var resolution = Button("Resolution", pause, menu.NextResolution);
-        var resolutionText = Host.Obj("ResolutionText", resolution.transform).AddComponent<TextMeshProUGUI>();
-        var fullscreen = Button("Fullscreen", pause, menu.SwitchFullScreen);
-        var on = Host.Obj("On", fullscreen.transform);
-        on.AddComponent<Image>();
-        var off = Host.Obj("Off", fullscreen.transform);
-        off.AddComponent<Image>();
-        var sfx = Host.Obj("SFX", pause.transform).AddComponent<Slider>();
-        var music = Host.Obj("Music", pause.transform).AddComponent<Slider>();
-        Chain(resume, resolution, fullscreen, sfx, music);
-        menu.Set("resumeButton", resume).Set("sfxSlider", sfx).Set("musicSlider", music)
-            .Set("resolutionText", resolutionText).Set("onImage", on).Set("offImage", off);
-
-        Parts.EventSystem();
-        Parts.Audio(Host.Clip("level music", 60));
+        var settings = new Parts.Settings(pause, 0, 0, audio, menu.NextResolution, menu.SwitchFullScreen);
+        Parts.Chain(resume, settings.resolution, settings.fullscreen, settings.sfx, settings.music);
+        settings.SetFields(menu).Set("resumeButton", resume);
 
         var player = Parts.Player(x, y);
         var frag = Host.Obj("KeyFrag", player.transform);
@@ -63,21 +54,6 @@ public static class LevelParts
 
         Parts.LevelCamera(left, right);
         return player;
-    }
-
-    static Button Button(string name, GameObject parent, UnityEngine.Events.UnityAction onClick)
-    {
-        var button = Host.Obj(name, parent.transform).AddComponent<Button>();
-        button.onClick.AddListener(onClick);
-        return button;
-    }
-
-    /// <summary>Vertical navigation down the list and back up.</summary>
-    static void Chain(params Selectable[] items)
-    {
-        for (int i = 0; i < items.Length; i++)
-            items[i].navigation = new Navigation { mode = Navigation.Mode.Explicit,
-                selectOnUp = i > 0 ? items[i - 1] : null, selectOnDown = i + 1 < items.Length ? items[i + 1] : null };
     }
 
     static ParticleSystem Particles(string name, GameObject parent)

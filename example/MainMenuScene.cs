@@ -20,7 +20,7 @@ public static partial class Scenes
         var continueGame = MenuButton("Continue", mainMenu, -60);
         var options = MenuButton("Options", mainMenu, -120);
         var exit = MenuButton("Exit", mainMenu, -180);
-        Chain(newGame, continueGame, options, exit);
+        Parts.Chain(newGame, continueGame, options, exit);
         mainMenu.SetActive(false);
 
         var optionsPanel = Host.Obj("OptionsPanel", canvas.transform, 0, -100);
@@ -34,7 +34,7 @@ public static partial class Scenes
         var sfx = Host.Obj("SFX", optionsPanel.transform, 0, -120).AddComponent<Slider>();
         var music = Host.Obj("Music", optionsPanel.transform, 0, -180).AddComponent<Slider>();
         var back = MenuButton("Back", optionsPanel, -240);
-        Chain(resolution, fullscreen, sfx, music, back);
+        Parts.Chain(resolution, fullscreen, sfx, music, back);
         optionsPanel.SetActive(false);
 
         var pressStart = Host.Obj("PressStart", canvas.transform, 0, -100);
@@ -53,9 +53,8 @@ public static partial class Scenes
         controller.Set("current", new Game { CoinsLevel = new byte[3], TimeLevel = new[] { "0000", "0000", "0000" }, DragonKeys = new bool[3] })
             .Set("logosScreens", logoImages).Set("blackPanel", blackPanel).Set("pressStartObject", pressStart).Set("mainMenu", mainMenu)
             .Set("audioManager", audio).Set("introMusic", Host.Clip("intro music", 8)).Set("menuMusic", Host.Clip("menu music", 60))
-            .Set("resolutionText", resolutionText).Set("onImage", on).Set("offImage", off)
             .Set("newGameButton", newGame).Set("continueButton", continueGame).Set("optionsButton", options)
-            .Set("sfxSlider", sfx).Set("musicSlider", music);
+            .Set("resolutionText", resolutionText).Set("onImage", on).Set("offImage", off).Set("sfxSlider", sfx).Set("musicSlider", music);
 
         pressStartButton.onClick.AddListener(() => controller.ActiveMainMenu(0.5f));
         pressStartButton.onClick.AddListener(() => pressStart.SetActive(false));
@@ -82,17 +81,5 @@ public static partial class Scenes
         var go = Host.Obj(name, menu.transform, 0, y);
         go.AddComponent<Text>().text = name.ToUpperInvariant();
         return go.AddComponent<Button>();
-    }
-
-    /// <summary>Up/Down navigation from each selectable to the next.</summary>
-    static void Chain(params Selectable[] items)
-    {
-        for (int i = 0; i < items.Length; i++)
-        {
-            var nav = items[i].navigation;
-            nav.selectOnUp = i > 0 ? items[i - 1] : null;
-            nav.selectOnDown = i < items.Length - 1 ? items[i + 1] : null;
-            items[i].navigation = nav;
-        }
     }
 }

@@ -3,7 +3,10 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Audio;
+using TMPro;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 public static class Parts
 {
@@ -109,5 +112,52 @@ public static class Parts
             .Set("camSpd", new Vector2(12, 8)).Set("lookSpd", new Vector2(12, 8))
             .Set("camAccTime", new Vector2(0.3f, 0.3f)).Set("lookAccTime", new Vector2(0.3f, 0.3f)).Set("dir", 1);
         return cam;
+    }
+
+    /// <summary>A button under the parent at height y, clicking the given method.</summary>
+    public static Button Button(string name, GameObject parent, float y, UnityAction onClick = null)
+    {
+        var button = Host.Obj(name, parent.transform, 0, y).AddComponent<Button>();
+        if (onClick != null) button.onClick.AddListener(onClick);
+        return button;
+    }
+
+    /// <summary>Up/Down navigation from each selectable to the next.</summary>
+    public static void Chain(params Selectable[] items)
+    {
+        for (int i = 0; i < items.Length; i++)
+            items[i].navigation = new Navigation { mode = Navigation.Mode.Explicit,
+                selectOnUp = i > 0 ? items[i - 1] : null, selectOnDown = i + 1 < items.Length ? items[i + 1] : null };
+    }
+
+    /// <summary>The settings rows of a menu panel, from height y down by step.</summary>
+    public class Settings
+    {
+        public Button resolution, fullscreen;
+        public TextMeshProUGUI resolutionText;
+        public GameObject on, off;
+        public Slider sfx, music;
+
+        /// <summary>Resolution (with its text), Fullscreen (with its On/Off images), SFX and Music sliders setting the AudioManager's volumes.</summary>
+        public Settings(GameObject panel, float y, float step, AudioManager audio, UnityAction nextResolution, UnityAction switchFullScreen)
+        {
+            resolution = Button("Resolution", panel, y, nextResolution);
+            resolutionText = Host.Obj("ResolutionText", resolution.transform).AddComponent<TextMeshProUGUI>();
+            fullscreen = Button("Fullscreen", panel, y + step, switchFullScreen);
+            on = Host.Obj("On", fullscreen.transform);
+            on.AddComponent<Image>();
+            off = Host.Obj("Off", fullscreen.transform);
+            off.AddComponent<Image>();
+            sfx = Host.Obj("SFX", panel.transform, 0, y + 2 * step).AddComponent<Slider>();
+            sfx.onValueChanged.AddListener(audio.ChangeSFXVolume);
+            music = Host.Obj("Music", panel.transform, 0, y + 3 * step).AddComponent<Slider>();
+            music.onValueChanged.AddListener(audio.ChangeMusicVolume);
+        }
+
+        /// <summary>Sets the fields that the pause scripts (Pause, MenuPause) name alike.</summary>
+        public T SetFields<T>(T script)
+        {
+            return script.Set("sfxSlider", sfx).Set("musicSlider", music).Set("resolutionText", resolutionText).Set("onImage", on).Set("offImage", off);
+        }
     }
 }
