@@ -135,6 +135,7 @@ public class OrcController : EnemyController {
         // Stops the AI loop and any dissolve before the base reset clears the dissolve amount.
         StopAllCoroutines();
         base.ResetPosition();
+        GetComponentInChildren<Collider>().enabled = true;
         // Turns the attack collider and particle effects off in case the orc died or was reset
         // mid-attack.
         EnableAttackCollider(false);

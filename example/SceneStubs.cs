@@ -1,4 +1,0 @@
-public static partial class Scenes
-{
-    static void Level2() { }
-}
