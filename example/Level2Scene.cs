@@ -44,7 +44,7 @@ public static partial class Scenes
         var particles = Host.Obj("Particles", orc.transform, -1, 0.9f);
         particles.AddComponent<ParticleSystem>().Play();
         particles.SetActive(false);
-        var particleHitbox = Hitbox(orc, -1, 0.9f, 1.2f);
+        var particleHitbox = Hitbox(orc, -1, 0.9f, 1.2f, "ParticleHitbox");
         orc.AddComponent<OrcController>().Set("xActivationDistance", 8f).Set("yActivationDistance", 3f)
             .Set("xAttackDistance", 1.5f).Set("yAttackDistance", 1f).Set("attackCooldown", 2f)
             .Set("particleSystem", particles).Set("particleCollider", particleHitbox);
@@ -58,10 +58,9 @@ public static partial class Scenes
         var zone = Host.Obj("MutantJumpZone", null, 87, 1.5f);
         zone.Box(14, 3, true);
         zone.AddComponent<MutantJumpZone>();
-        Parts.Block("MutantLedge", 90.5f, 2.5f, 3, 0.3f);
         var mutant = Enemy("Mutant", 86, false);
         mutant.AddComponent<MutantController>().Set("xStartPosition", 83f).Set("xEndPosition", 89f)
-            .Set("xActivationDistance", 6f).Set("yActivationDistance", 6f)
+            .Set("xActivationDistance", 8f).Set("yActivationDistance", 6f)
             .Set("xAttackDistance", 1.5f).Set("yAttackDistance", 1f).Set("attackCooldown", 2f)
             .Set("runningSpeed", 4f).Set("walkingSpeed", 2f);
         Animation<MutantAnimation>(mutant, 90, "attack");
@@ -137,9 +136,9 @@ public static partial class Scenes
     }
 
     /// <summary>An inactive trigger child that hits the player (AttackCollider for Player).</summary>
-    static GameObject Hitbox(GameObject enemy, float x, float y, float w)
+    static GameObject Hitbox(GameObject enemy, float x, float y, float w, string name = "Hitbox")
     {
-        var hitbox = Host.Obj("Hitbox", enemy.transform, x, y);
+        var hitbox = Host.Obj(name, enemy.transform, x, y);
         hitbox.Box(w, 1, true);
         hitbox.AddComponent<AttackCollider>().Set("targetTags", new List<string> { "Player" });
         hitbox.SetActive(false);

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: Animator with parameters and speed. The host may give it clip
 // events: for a parameter, a list of (seconds, method); when that trigger is set or that bool or
 // float turns on, each event is sent after its time (scaled by speed) to the behaviours on the
-// Animator's GameObject, as Unity's animation events are.
+// Animator's GameObject, as Unity's animation events are; a trigger drops the events still pending.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -39,7 +39,8 @@ namespace UnityEngine
                 foreach (var e in list) pending.Add(new Pending { left = e.seconds, method = e.method });
         }
 
-        public void SetTrigger(string name) { lastTrigger = name; Begin(name); }
+        /// <summary>A trigger moves to another state: the events still pending from the clip before are dropped.</summary>
+        public void SetTrigger(string name) { lastTrigger = name; pending.Clear(); Begin(name); }
         public void ResetTrigger(string name) { if (lastTrigger == name) lastTrigger = null; }
 
         public void SetBool(string name, bool value)
