@@ -99,9 +99,9 @@ public static partial class Scenes
         Animation<BatAnimator>(bat, 0, null).GetComponent<BatAnimator>().Set("rotateSpeed", 360f);
         Audio<BatAudio>(bat, ("attackClips", "bat wings"), ("deathClips", "bat death"));
 
-        var batWave = Enemy("BatWave", 160, null, 1, 0.8f, 0.6f);
+        var batWave = Enemy("BatWave", 190, null, 1, 0.8f, 0.6f);
         Hitbox(batWave, 0, 0, 0.8f).SetActive(true);
-        batWave.AddComponent<BatWaveBehaviour>().Set("height", 1.5f).Set("length", 1f).Set("speed", 0.5f);
+        batWave.AddComponent<BatWaveBehaviour>().Set("height", 1.5f).Set("length", 1f).Set("speed", -1f);
         Host.Obj("Model", batWave.transform).AddComponent<MeshRenderer>();
 
         var flyer = Enemy("FlyingMutant", 200, null, 4, 1, 1);

@@ -6,15 +6,15 @@ using Xunit;
 /// <summary>Level1 started directly (no GameManager: 3 lives, 0 items); map in the README.</summary>
 public class LevelTests
 {
-    static string[] Shows(string output) { return output.Split("--- show").Skip(1).ToArray(); }
+    internal static string[] Shows(string output) { return output.Split("--- show").Skip(1).ToArray(); }
 
     /// <summary>The line of the first object of that name in a show, trimmed, or null.</summary>
-    static string Line(string show, string name)
+    internal static string Line(string show, string name)
     {
         return show.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith(name + " ("));
     }
 
-    static float Pos(string line, int axis)
+    internal static float Pos(string line, int axis)
     {
         var m = Regex.Match(line, @"\((-?[\d.]+), (-?[\d.]+)\)");
         return float.Parse(m.Groups[axis + 1].Value, CultureInfo.InvariantCulture);

@@ -41,7 +41,7 @@ namespace UnityEngine
             return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
         }
 
-        /// <summary>The nearest solid collider on a layer in the mask, skipping one that holds the origin.</summary>
+        /// <summary>The nearest solid collider on a layer in the mask, skipping one that holds the origin (an origin on its surface hits it at 0).</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
@@ -49,7 +49,8 @@ namespace UnityEngine
             foreach (var c in Engine.Colliders().Where(c => !c.isTrigger && (layerMask & (1 << c.gameObject.layer)) != 0).ToList())
             {
                 var b = c.bounds;
-                if (b.Contains(ray.origin)) continue;
+                Vector3 o = ray.origin, lo = b.min, hi = b.max;
+                if (o.x > lo.x && o.x < hi.x && o.y > lo.y && o.y < hi.y && o.z > lo.z && o.z < hi.z) continue;
                 float d;
                 if (b.IntersectRay(ray, out d) && d <= maxDistance && d < best)
                 {
