@@ -41,7 +41,6 @@ namespace UnityEngine
 
         /// <summary>A trigger moves to another state: the events still pending from the clip before are dropped.</summary>
         public void SetTrigger(string name) { lastTrigger = name; pending.Clear(); Begin(name); }
-        public void ResetTrigger(string name) { if (lastTrigger == name) lastTrigger = null; }
 
         public void SetBool(string name, bool value)
         {

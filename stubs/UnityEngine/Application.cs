@@ -100,9 +100,6 @@ namespace UnityEngine
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
         }
-
-        /// <summary>Forgets what was read, so the next use reads the file again (a new run).</summary>
-        public static void Unload() { values = null; }
     }
 
     /// <summary>Public fields and [SerializeField] private ones; arrays as JSON arrays; missing keys keep the default.</summary>
@@ -185,10 +182,7 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-    public class AsyncOperation
-    {
-        public bool isDone { get { return Engine.pendingScene < 0; } }
-    }
+    public class AsyncOperation { }
 }
 
 namespace UnityEngine.SceneManagement

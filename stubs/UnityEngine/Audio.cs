@@ -31,7 +31,6 @@ namespace UnityEngine
         public void Pause() { paused = true; }
         public void UnPause() { paused = false; }
         public void PlayOneShot(AudioClip clip) { if (isActiveAndEnabled) lastOneShot = clip; }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
 
         internal override void OnEngineDisable() { Stop(); }
 

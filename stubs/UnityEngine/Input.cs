@@ -28,8 +28,6 @@ namespace UnityEngine
         }
 
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        public static bool GetButton(string buttonName) { return held.Contains(buttonName); }
         public static bool GetButtonDown(string buttonName) { return held.Contains(buttonName) && !last.Contains(buttonName); }
         public static bool GetButtonUp(string buttonName) { return !held.Contains(buttonName) && last.Contains(buttonName); }
     }

@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { None = 0, DontSave = 52 }
 
     public class Object
     {
@@ -145,10 +145,6 @@ namespace UnityEngine
         {
             return Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.tag == tag);
         }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.objects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
-        }
     }
 
     public class Component : Object
@@ -167,7 +163,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public bool CompareTag(string t) { return owner.tag == t; }
 
         /// <summary>The part's own time step (animator events, audio, video), once a frame.</summary>
         internal virtual void Tick(float deltaTime) { }
@@ -228,8 +223,6 @@ namespace UnityEngine
         {
             Engine.invokes.Add(new Engine.Timer { target = this, method = methodName, at = Time.time + time });
         }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     /// <summary>A running routine: it waits for the next frame, some seconds, or the end of the frame.</summary>

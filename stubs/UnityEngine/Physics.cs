@@ -18,11 +18,7 @@ namespace UnityEngine
         public override Bounds bounds { get { return new Bounds(transform.position + center, size); } }
     }
 
-    public class Rigidbody : Component
-    {
-        public bool isKinematic = true;
-        public bool useGravity;
-    }
+    public class Rigidbody : Component { }
 
     public struct RaycastHit
     {

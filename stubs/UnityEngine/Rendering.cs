@@ -19,7 +19,6 @@ namespace UnityEngine
         public Color color = Color.white;
 
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
-        public Material(Material source) { shader = source.shader; color = source.color; name = source.name; }
     }
 
     public class MaterialPropertyBlock

@@ -19,7 +19,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         internal IEnumerable<Transform> Children() { return children; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }

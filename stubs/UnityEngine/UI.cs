@@ -14,7 +14,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void Invoke()
         {
             foreach (var l in listeners.ToArray())
@@ -26,7 +25,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void Invoke(T0 arg0)
         {
             foreach (var l in listeners.ToArray())
@@ -63,8 +61,6 @@ namespace UnityEngine.UI
         public Mode mode;
         public Selectable selectOnUp;
         public Selectable selectOnDown;
-        public Selectable selectOnLeft;
-        public Selectable selectOnRight;
     }
 
     public class Selectable : Behaviour
@@ -124,7 +120,7 @@ namespace UnityEngine.EventSystems
 
         void Update()
         {
-            float vertical = Input.GetAxisRaw("Vertical"), horizontal = Input.GetAxisRaw("Horizontal");
+            float vertical = Input.GetAxis("Vertical"), horizontal = Input.GetAxis("Horizontal");
             bool verticalPress = vertical != 0 && lastVertical == 0, horizontalPress = horizontal != 0 && lastHorizontal == 0;
             lastVertical = vertical;
             lastHorizontal = horizontal;
