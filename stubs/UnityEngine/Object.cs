@@ -52,7 +52,7 @@ namespace UnityEngine
             return (T)FindObjectsOfType(typeof(T)).FirstOrDefault();
         }
 
-        /// <summary>Objects on active GameObjects (components also enabled), oldest first.</summary>
+        /// <summary>Objects on active GameObjects, oldest first.</summary>
         public static Object[] FindObjectsOfType(Type type)
         {
             var found = new List<Object>();
@@ -61,7 +61,7 @@ namespace UnityEngine
                 if (go.destroyed || !go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (var c in go.components)
-                    if (type.IsInstanceOfType(c) && !(c is Behaviour b && !b.enabled)) found.Add(c);
+                    if (type.IsInstanceOfType(c)) found.Add(c);
             }
             return found.ToArray();
         }
