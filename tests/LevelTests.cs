@@ -89,16 +89,18 @@ public class LevelTests
     }
 
     [Fact]
-    public void L4_RestartThroughTheHubBringsBackTheLivesAndItemsTheLevelBeganWith()
+    public void L3_L4_HundredItemsGiveALifeAndRestartThroughTheHubBringsBackWhatTheLevelBeganWith()
     {
         var run = new Run();
-        run.WriteSave(new Game { index = 1, CoinsLevel = new byte[3], TimeLevel = new[] { "0000", "0000", "0000" }, DragonKeys = new bool[3], itemsLifes = 7 });
-        var s = Shows(run.Scene("levelselection", "72 Horizontal=1\n1 Action\n125\n20\n1100 Horizontal=1\nshow\n1 Submit\n30\nshow\n"));
-        Assert.Contains("Restart (0, 0) selected", Line(s[0], "Restart"));
-        Assert.Null(Line(s[0], "Stats"));
-        Assert.Contains("text \" x 03\"", Line(s[1], "Lives"));
-        Assert.Contains("text \" x 7\"", Line(s[1], "Coins"));
-        Assert.NotNull(Line(s[1], "Life"));
+        run.WriteSave(new Game { index = 1, CoinsLevel = new byte[3], TimeLevel = new[] { "0000", "0000", "0000" }, DragonKeys = new bool[3], itemsLifes = 99 });
+        var s = Shows(run.Scene("levelselection", "72 Horizontal=1\n1 Action\n125\n20\n40 Horizontal=1\nshow\n1400 Horizontal=1\nshow\n1 Submit\n30\nshow\n"));
+        Assert.Contains("text \" x 04\"", Line(s[0], "Lives"));
+        Assert.Contains("text \" x 001\"", Line(s[0], "Coins"));
+        Assert.Contains("Restart (0, 0) selected", Line(s[1], "Restart"));
+        Assert.Null(Line(s[1], "Stats"));
+        Assert.Contains("text \" x 03\"", Line(s[2], "Lives"));
+        Assert.Contains("text \" x 99\"", Line(s[2], "Coins"));
+        Assert.NotNull(Line(s[2], "Life"));
     }
 
     [Fact]
