@@ -126,10 +126,7 @@ public static partial class Scenes
         enemy.AddComponent<Rigidbody>();
         if (facingRight == null) return enemy;
         body.center = new Vector3(0, h / 2, 0);
-        enemy.AddComponent<Movement>()
-            .Set("groundCheckersNo", (byte)3).Set("rightCheckersNo", (byte)3).Set("leftCheckersNo", (byte)3).Set("topCheckersNo", (byte)3)
-            .Set("gravityValue", 10f).Set("speed", 2f).Set("layerMask", (LayerMask)(1 << Parts.Ground))
-            .Set("jumpForceCurve", AnimationCurve.Linear(0, 1, 1, 0)).Set("jumpTime", 0.6f).Set("maxJumpForce", 30f);
+        Parts.Movement(enemy, 2, 1 << Parts.Ground);
         var hitbox = Hitbox(enemy, facingRight.Value ? 0.8f : -0.8f, 0.9f, 0.8f);
         enemy.AddComponent<Attack>().Set("attackCollider", hitbox).Set("secondsActiveCollider", 0.2f);
         return enemy;

@@ -60,11 +60,7 @@ public static class Parts
         player.Box(0.8f, 1.8f).center = new Vector3(0, 0.9f, 0);
         player.AddComponent<Rigidbody>();
         player.AddComponent<PlayerInput>();
-        player.AddComponent<Movement>()
-            .Set("groundCheckersNo", (byte)3).Set("rightCheckersNo", (byte)3).Set("leftCheckersNo", (byte)3).Set("topCheckersNo", (byte)3)
-            .Set("gravityValue", 10f).Set("speed", 5f).Set("layerMask", (LayerMask)((1 << Ground) | (1 << EnemyLayer)))
-            .Set("jumpForceCurve", AnimationCurve.Linear(0, 1, 1, 0)).Set("jumpTime", 0.6f).Set("maxJumpForce", 30f)
-            .Set("canKillEnemiesFallingOnThem", true);
+        Movement(player, 5, (1 << Ground) | (1 << EnemyLayer)).Set("canKillEnemiesFallingOnThem", true);
 
         var hitbox = Host.Obj("Hitbox", player.transform, 0.8f, 0.9f);
         hitbox.Box(0.8f, 1f, true);
@@ -97,6 +93,15 @@ public static class Parts
         shield.SetActive(false);
         player.AddComponent<ShieldParticles>().Set("part", shield);
         return player;
+    }
+
+    /// <summary>Movement with three checkers a side, a fall of 10 units a second and a jump curve, colliding with the layers in the mask.</summary>
+    public static Movement Movement(GameObject go, float speed, int layerMask)
+    {
+        return go.AddComponent<Movement>()
+            .Set("groundCheckersNo", (byte)3).Set("rightCheckersNo", (byte)3).Set("leftCheckersNo", (byte)3).Set("topCheckersNo", (byte)3)
+            .Set("gravityValue", 10f).Set("speed", speed).Set("layerMask", (LayerMask)layerMask)
+            .Set("jumpForceCurve", AnimationCurve.Linear(0, 1, 1, 0)).Set("jumpTime", 0.6f).Set("maxJumpForce", 30f);
     }
 
     /// <summary>The level camera, following the player with NewCameraBehaviour within the given x range.</summary>
