@@ -1,6 +1,7 @@
 // The level selection hub (levelselection) and the loading screen (Loading).
 // Hub map: floor from x -5 to 35 (top at y 0), player at x 0, doors 1, 2, 3 at x 6, 12, 18 with
-// their stats panels above them, the boss door at x 26.
+// their stats panels above them, the boss door at x 26. A black panel on its own canvas, under
+// the video's, fades in the hub (FadeIn).
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,6 +28,10 @@ public static partial class Scenes
 
         var hud = Host.Obj("HUD", tag: "DeathAlpha");
         hud.AddComponent<Canvas>();
+        var fadeCanvas = Host.Obj("FadeCanvas");
+        fadeCanvas.AddComponent<Canvas>();
+        var blackPanel = Host.Obj("BlackPanel", fadeCanvas.transform);
+        blackPanel.AddComponent<FadeIn>().Set("blackPanel", blackPanel.AddComponent<Image>());
         var videoCanvas = Host.Obj("VideoCanvas");
         videoCanvas.AddComponent<Canvas>();
         var video = Host.Obj("Video", videoCanvas.transform);

@@ -12,7 +12,7 @@ public static partial class Scenes
         Parts.Block("Floor", -7, 0, 64, 1);
         Parts.Block("WallLeft", -7, 6, 1, 6);
         Parts.Block("WallRight", 56, 6, 1, 6);
-        Parts.Block("Ceiling", 1.5f, 3.6f, 3, 1);
+        Parts.Block("Ceiling", 1.5f, 3.8f, 3, 1);
         Parts.Block("Ledge", 7, 2.5f, 3, 0.3f);
 
         Item("Shield", -3, 1, "Shield");
@@ -35,7 +35,7 @@ public static partial class Scenes
     static GameObject Item(string name, float x, float y, string tag)
     {
         var item = Host.Obj(name, null, x, y);
-        item.AddComponent<ItemRotation>().Set("rotateSpeed", 90f).Set("bouncing", 0.5f).Set("acc", 0.05f);
+        item.AddComponent<ItemRotation>().Set("rotateSpeed", 90f).Set("bouncing", 0.5f).Set("acc", 0.0625f);
         var pickup = Host.Obj("Pickup", item.transform, tag: tag);
         pickup.Box(0.6f, 0.6f, true);
         pickup.AddComponent<CollectableItem>();

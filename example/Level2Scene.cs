@@ -44,7 +44,7 @@ public static partial class Scenes
         var particles = Host.Obj("Particles", orc.transform, -1, 0.9f);
         particles.AddComponent<ParticleSystem>().Play();
         particles.SetActive(false);
-        var particleHitbox = Hitbox(orc, -1, 0.9f, 1.2f, "ParticleHitbox");
+        var particleHitbox = Hitbox(particles, 0, 0, 1.2f, "ParticleHitbox");
         orc.AddComponent<OrcController>().Set("xActivationDistance", 8f).Set("yActivationDistance", 3f)
             .Set("xAttackDistance", 1.5f).Set("yAttackDistance", 1f).Set("attackCooldown", 2f)
             .Set("particleSystem", particles).Set("particleCollider", particleHitbox);
@@ -83,6 +83,7 @@ public static partial class Scenes
         bow.AddClipEvent("attacking", 0.3f, "PickArrow");
         bow.AddClipEvent("attacking", 0.6f, "DrawBow");
         bow.AddClipEvent("attacking", 0.9f, "ShootArrow");
+        bow.AddClipLoop("attacking", 1.2f, "die");
         Audio<ArcherAudio>(archer, ("pickArrowClips", "pick arrow"), ("drawBowClips", "draw bow"), ("shootArrowClips", "shoot arrow"), ("deathClips", "archer death"));
 
         var armor = Enemy("Armor", 124, true);

@@ -39,7 +39,7 @@ public static class LevelParts
         var resume = Parts.Button("Resume", pause, 0, level.ToGame);
         resume.gameObject.AddComponent<SelecPause>();
         var settings = new Parts.Settings(pause, 0, 0, audio, menu.NextResolution, menu.SwitchFullScreen);
-        Parts.Chain(resume, settings.resolution, settings.fullscreen, settings.sfx, settings.music);
+        Parts.Chain(resume, settings.resolution, settings.fullscreen, settings.sfx, settings.music, Parts.Button("Quit", pause, 0, level.ExitGame));
         settings.SetFields(menu).Set("resumeButton", resume);
 
         var player = Parts.Player(x, y);

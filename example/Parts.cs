@@ -76,6 +76,7 @@ public static class Parts
         animator.AddClipEvent("attack", 0.3f, "StopAttack");
         animator.AddClipEvent("dead", 0.5f, "DropSword");
         animator.AddClipEvent("speed", 0, "PlayRunningClip");
+        animator.AddClipLoop("speed", 0.5f);
         var dropped = Host.Obj("SwordDropped", model.transform).AddComponent<MeshRenderer>();
         var grabbed = Host.Obj("SwordGrabbed", model.transform).AddComponent<MeshRenderer>();
         model.AddComponent<PlayerAnimation>().Set("droppedSword", dropped).Set("grabbedSword", grabbed);

@@ -69,7 +69,7 @@ public class ArrowMove : MonoBehaviour
         if (facingRight != facing_right)
         {
             facingRight = facing_right;
-            GameObject arrowMesh = GetComponentInChildren<MeshRenderer>().gameObject;
+            GameObject arrowMesh = GetComponentInChildren<MeshRenderer>(true).gameObject;
             Quaternion newrotation = arrowMesh.transform.localRotation;
             newrotation.y = newrotation.y > -newrotation.y && facing_right ? newrotation.y : -newrotation.y;
             arrowMesh.transform.localRotation = newrotation;

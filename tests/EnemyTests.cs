@@ -9,8 +9,9 @@ public class EnemyTests
     /// <summary>Walks right, swinging every half second: kills the walkers as they come (2.5 units a step).</summary>
     static string Swing(int steps) { return string.Concat(Enumerable.Repeat("29 Horizontal=1\n1 Horizontal=1 Fire1\n", steps)); }
 
-    /// <summary>Past the archer (its arrow parried, then a swing): the player ends at x 120.7, the armor 3.3 ahead.</summary>
-    static readonly string PastArcher = "20\n" + Swing(39) + "24 Horizontal=1\n76\n1 Fire1\n30\n100 Horizontal=1\n1 Horizontal=1 Fire1\n30\n" + Swing(5);
+    /// <summary>Past the archer (two arrows parried, then a swing): the player ends at x 119.7, the armor 4.3 ahead.</summary>
+    static readonly string PastArcher = "20\n" + Swing(39) + "24 Horizontal=1\n76\n1 Fire1\n30\n24 Horizontal=1\n1 Horizontal=1 Fire1\n30 Horizontal=1\n29\n1 Fire1\n20\n" +
+        "32 Horizontal=1\n1 Horizontal=1 Fire1\n30\n9 Horizontal=1\n" + Swing(5);
 
     static string[] Level2(string input) { return Shows(new Run().Scene("Level2", input)); }
 
@@ -65,6 +66,11 @@ public class EnemyTests
         Assert.Contains("particles playing", Of(orc[0], "Orc", "Particles"));
         Assert.NotNull(Of(orc[1], "Orc", "ParticleHitbox"));
         Assert.Contains("collider off", Of(orc[1], "Player"));
+        // jumped over, the player is hit on the orc's right by the particles, before the swing's hitbox
+        var right = Level2("20\n" + Swing(22) + "86 Horizontal=1\n36 Horizontal=1 Jump\n20 Horizontal=1\n50\nshow\n")[0];
+        Assert.True(Pos(Of(right, "Orc", "ParticleHitbox"), 0) > Pos(Of(right, "Orc"), 0));
+        Assert.Null(Of(right, "Orc", "Hitbox"));
+        Assert.Contains("collider off", Of(right, "Player"));
 
         var stomp = Level2("20\n120 Horizontal=1\n30 Horizontal=1 Jump\n16 Horizontal=1\nshow\n");
         Assert.Contains("collider off", Of(stomp[0], "Soldier"));
@@ -86,13 +92,17 @@ public class EnemyTests
     [Fact]
     public void E1_ArcherShootsPooledArrowsAndTheArmorTurnsAndStrikes()
     {
-        var s = Level2("20\n" + Swing(39) + "24 Horizontal=1\n60\nshow\n16\n1 Fire1\n30\nshow\n30 Horizontal=-1\n30 Horizontal=1\n50\nshow\n");
+        var s = Level2("20\n" + Swing(39) + "24 Horizontal=1\n60\nshow\n16\n1 Fire1\n30\nshow\n10 Horizontal=1\nshow\n" +
+            "14 Horizontal=1\n1 Horizontal=1 Fire1\n30 Horizontal=1\n29\n1 Fire1\n20\n28 Horizontal=1\n36 Horizontal=1 Jump\n24 Horizontal=1\n30\nshow\n");
         Assert.Contains("[attacking]", Of(s[0], "Archer", "Animation"));
         Assert.Contains("playing shoot arrow", Of(s[0], "Archer", "Audio"));
         Assert.InRange(Pos(Of(s[0], "Arrow(Clone)"), 0), 100, 107);
         Assert.Null(Of(s[1], "Arrow(Clone)"));                       // parried by the sword
         Assert.DoesNotContain("collider off", Of(s[1], "Player"));
-        Assert.Single(s[2].Split('\n'), l => l.StartsWith("Arrow(Clone) ("));  // the same arrow again
+        Assert.Single(s[2].Split('\n'), l => l.StartsWith("Arrow(Clone) ("));  // the same arrow again, still attacking
+        // a second parry, then a jump over the archer: it turns and shoots to the right
+        Assert.Contains("rotation (0, 90, 0) animator speed 1 [attacking]", Of(s[3], "Archer", "Animation"));
+        Assert.Contains(s[3].Split('\n'), l => l.StartsWith("Arrow(Clone) (") && Pos(l, 0) > 109);
         var armor = Level2(PastArcher + "42 Horizontal=1\n30\nshow\n");
         Assert.Contains("rotation (0, 270, 0) animator speed 1 [trigger attack]", Of(armor[0], "Armor", "Animation"));
         Assert.Contains("collider off", Of(armor[0], "Player"));
@@ -101,7 +111,7 @@ public class EnemyTests
     [Fact]
     public void E1_BatSwoopsBatWaveWavesAndFlyingMutantFollowsAndSlams()
     {
-        var s = Level2(PastArcher + "36 Horizontal=1\n1 Fire1\n30\n162 Horizontal=1\n18\nshow\n1 Fire1\n30\nshow\n175 Horizontal=1\nshow\n60\nshow\n150\n1 Fire1\n30\nshow\n"
+        var s = Level2(PastArcher + "36 Horizontal=1\n1 Fire1\n30\n162 Horizontal=1\n18\nshow\n1 Fire1\n30\nshow\n175 Horizontal=1\nshow\n60\nshow\n104\n1 Fire1\n30\nshow\n"
             + "540 Horizontal=1\n75\nshow\n45\nshow\n");
         Assert.Contains("[Attack]", Of(s[0], "Bat", "Animation"));
         Assert.Contains("playing bat wings", Of(s[0], "Bat", "Audio"));

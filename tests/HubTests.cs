@@ -48,6 +48,8 @@ public class HubTests
         Assert.DoesNotContain("AudioManager", shows[0]);
         Assert.DoesNotContain("HUD", shows[0]);
         Assert.Contains("Player (0, 0.01)", shows[0]);
+        Assert.Contains("BlackPanel (0, 0) image alpha 0.5", shows[0]);  // FadeIn, half way
+        Assert.Null(Line(shows[2], "BlackPanel"));
         Assert.DoesNotContain("Video", shows[1]);
         Assert.Contains("Music (0, 0) playing hub music", shows[1]);
         Assert.Contains("HUD (0, 0)", shows[1]);

@@ -12,7 +12,7 @@ public class LevelTests
     {
         var s = Shows(new Run().Scene("Level1",
             "20\n1 Jump\n5\nshow\n20\nshow\n" +         // a tap
-            "10\n10 Horizontal=1\nshow\n26 Horizontal=1\n20 Jump\nshow\n16\n" + // held under the ceiling
+            "10\n10 Horizontal=1\nshow\n26 Horizontal=1\n20 Jump\nshow\n24\nshow\n" + // held under the ceiling: bumps it and lands
             "24 Horizontal=1\n36 Horizontal=1 Jump\n30\nshow\n" + // held onto the ledge
             "200 Horizontal=-1\nshow\n"));              // to the left wall
         Assert.InRange(Pos(Line(s[0], "Player"), 1), 0.5f, 1);
@@ -21,12 +21,14 @@ public class LevelTests
         Assert.Contains("[grounded] playing landing", Line(s[1], "Model"));
         Assert.DoesNotContain("particles", Line(s[1], "JumpDust"));
         Assert.Contains("playing footsteps", Line(s[2], "Model"));
-        Assert.InRange(Pos(Line(s[3], "Player"), 1), 0.5f, 0.81f);
-        Assert.Equal(2.51f, Pos(Line(s[4], "Player"), 1), 2);
-        Assert.Contains("rotation (0, 90, 0)", Line(s[4], "Model"));
-        Assert.Equal(-5.59f, Pos(Line(s[5], "Player"), 0), 2);
-        Assert.Contains("rotation (0, 270, 0) animator speed 1 [grounded, speed=1]", Line(s[5], "Model"));
-        Assert.InRange(Pos(Line(s[5], "Camera"), 0), -6, -5);
+        Assert.Equal(0.99f, Pos(Line(s[3], "Player"), 1), 2);
+        Assert.Contains("[grounded] playing landing", Line(s[4], "Model"));
+        Assert.DoesNotContain("particles", Line(s[4], "JumpDust"));
+        Assert.Equal(2.51f, Pos(Line(s[5], "Player"), 1), 2);
+        Assert.Contains("rotation (0, 90, 0)", Line(s[5], "Model"));
+        Assert.Equal(-5.59f, Pos(Line(s[6], "Player"), 0), 2);
+        Assert.Contains("rotation (0, 270, 0) animator speed 1 [grounded, speed=1] playing footsteps", Line(s[6], "Model")); // 3 s on
+        Assert.InRange(Pos(Line(s[6], "Camera"), 0), -6, -5);
     }
 
     [Fact]
@@ -43,7 +45,9 @@ public class LevelTests
     [Fact]
     public void L3_ItemsCountPlayTheirEffectsAndTheShieldTakesTheFire()
     {
-        var s = Shows(new Run().Scene("Level1", "20\n40 Horizontal=-1\nshow\n175 Horizontal=1\nshow\n80 Horizontal=1\nshow\n30 Horizontal=1\nshow\n"));
+        // a minute of bobbing first: the coins still float at their place
+        var s = Shows(new Run().Scene("Level1", "3620\n40 Horizontal=-1\nshow\n175 Horizontal=1\nshow\n80 Horizontal=1\nshow\n30 Horizontal=1\nshow\n"));
+        Assert.InRange(Pos(Line(s[0], "Coin"), 1), 0.7f, 1.3f);
         Assert.Contains("one-shot shield", Line(s[0], "AudioManager"));
         Assert.Contains("particles playing", Line(s[0], "Shield"));
         Assert.Contains("text \" x 003\"", Line(s[1], "Coins"));
@@ -120,8 +124,9 @@ public class LevelTests
         Assert.Null(Line(s[2], "PauseMenu"));
         Assert.Contains("animator speed 1", Line(s[2], "Model"));
         Assert.NotEqual(Line(s[1], "Player"), Line(s[2], "Player"));
-        var next = Shows(run.Scene("Level1", "20\n1 Cancel\n5\nshow\n"));
+        var next = Shows(run.Scene("Level1", "20\n1 Cancel\n5\nshow\n" + string.Concat(Enumerable.Repeat("1 Vertical=-1\n1\n", 5)) + "1 Submit\n1\n"));
         Assert.Contains("text \"1280x720\"", Line(next[0], "ResolutionText"));
         Assert.Contains("slider 0.9", Line(next[0], "SFX"));
+        Assert.EndsWith("\nquit\n", run.Output);                    // the last button, Quit
     }
 }

@@ -2,6 +2,8 @@
 // events: for a parameter, a list of (seconds, method); when that trigger is set or that bool or
 // float turns on, each event is sent after its time (scaled by speed) to the behaviours on the
 // Animator's GameObject, as Unity's animation events are; a trigger drops the events still pending.
+// A looping clip that the host gives its length repeats its events every length while its bool or
+// float stays on, and stops when it turns off or when a trigger that the host names as leaving it is set.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -9,12 +11,14 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        class Pending { public float left; public string method; }
+        class Pending { public float left; public string method, parameter; }
+        class Loop { public float length, left; public string[] endedBy; public bool on; }
 
         public float speed = 1;
         [System.NonSerialized] internal readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         [System.NonSerialized] internal string lastTrigger;
         [System.NonSerialized] readonly List<Pending> pending = new List<Pending>();
+        [System.NonSerialized] readonly Dictionary<string, Loop> loops = new Dictionary<string, Loop>();
         /// <summary>Set by the host: the clip events started by each parameter.</summary>
         public Dictionary<string, List<(float seconds, string method)>> clipEvents = new Dictionary<string, List<(float, string)>>();
 
@@ -33,20 +37,44 @@ namespace UnityEngine
             list.Add((seconds, method));
         }
 
-        void Begin(string parameter)
+        /// <summary>Marks the clip of a bool or float as looping, with its length and the triggers that leave it.</summary>
+        public void AddClipLoop(string parameter, float length, params string[] endedBy)
+        {
+            loops[parameter] = new Loop { length = length, endedBy = endedBy };
+        }
+
+        void Queue(string parameter)
         {
             if (clipEvents.TryGetValue(parameter, out var list))
-                foreach (var e in list) pending.Add(new Pending { left = e.seconds, method = e.method });
+                foreach (var e in list) pending.Add(new Pending { left = e.seconds, method = e.method, parameter = parameter });
+        }
+
+        void Begin(string parameter)
+        {
+            Queue(parameter);
+            if (loops.TryGetValue(parameter, out var loop)) { loop.on = true; loop.left = loop.length; }
+        }
+
+        void End(string parameter)
+        {
+            if (loops.TryGetValue(parameter, out var loop)) { loop.on = false; pending.RemoveAll(p => p.parameter == parameter); }
         }
 
         /// <summary>A trigger moves to another state: the events still pending from the clip before are dropped.</summary>
-        public void SetTrigger(string name) { lastTrigger = name; pending.Clear(); Begin(name); }
+        public void SetTrigger(string name)
+        {
+            lastTrigger = name;
+            pending.Clear();
+            foreach (var loop in loops.Values) if (loop.endedBy.Contains(name)) loop.on = false;
+            Begin(name);
+        }
 
         public void SetBool(string name, bool value)
         {
             bool was = GetBool(name);
             parameters[name] = value;
             if (value && !was) Begin(name);
+            else if (!value && was) End(name);
         }
 
         public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && v is bool b && b; }
@@ -56,6 +84,7 @@ namespace UnityEngine
             float was = GetFloat(name);
             parameters[name] = value;
             if (value != 0 && was == 0) Begin(name);
+            else if (value == 0 && was != 0) End(name);
         }
 
         public float GetFloat(string name) { return parameters.TryGetValue(name, out var v) && v is float f ? f : 0; }
@@ -63,6 +92,13 @@ namespace UnityEngine
         internal override void Tick(float deltaTime)
         {
             if (!enabled) return;
+            foreach (var loop in loops.Where(l => l.Value.on))
+            {
+                loop.Value.left -= deltaTime * speed;
+                if (loop.Value.left > 1e-4f) continue;
+                loop.Value.left += loop.Value.length;
+                Queue(loop.Key);
+            }
             foreach (var p in pending.ToList())
             {
                 p.left -= deltaTime * speed;
