@@ -93,19 +93,20 @@ public class EnemyTests
     public void E1_ArcherShootsPooledArrowsAndTheArmorTurnsAndStrikes()
     {
         var s = Level2("20\n" + Swing(39) + "24 Horizontal=1\n60\nshow\n16\n1 Fire1\n30\nshow\n10 Horizontal=1\nshow\n" +
-            "14 Horizontal=1\n1 Horizontal=1 Fire1\n30 Horizontal=1\n29\n1 Fire1\n20\n28 Horizontal=1\n36 Horizontal=1 Jump\n24 Horizontal=1\n30\nshow\n");
+            "14 Horizontal=1\n1 Horizontal=1 Fire1\n30 Horizontal=1\n29\n1 Fire1\n20\n52\n1 Fire1\n15\n28 Horizontal=1\n36 Horizontal=1 Jump\n24 Horizontal=1\n30\nshow\n");
         Assert.Contains("[attacking]", Of(s[0], "Archer", "Animation"));
         Assert.Contains("playing shoot arrow", Of(s[0], "Archer", "Audio"));
         Assert.InRange(Pos(Of(s[0], "Arrow(Clone)"), 0), 100, 107);
         Assert.Null(Of(s[1], "Arrow(Clone)"));                       // parried by the sword
         Assert.DoesNotContain("collider off", Of(s[1], "Player"));
         Assert.Single(s[2].Split('\n'), l => l.StartsWith("Arrow(Clone) ("));  // the same arrow again, still attacking
-        // a second parry, then a jump over the archer: it turns and shoots to the right
+        // two more parries, then a jump over the archer: it turns and shoots to the right an arrow back from the pool
         Assert.Contains("rotation (0, 90, 0) animator speed 1 [attacking]", Of(s[3], "Archer", "Animation"));
         Assert.Contains(s[3].Split('\n'), l => l.StartsWith("Arrow(Clone) (") && Pos(l, 0) > 109);
         var armor = Level2(PastArcher + "42 Horizontal=1\n30\nshow\n");
         Assert.Contains("rotation (0, 270, 0) animator speed 1 [trigger attack]", Of(armor[0], "Armor", "Animation"));
         Assert.Contains("collider off", Of(armor[0], "Player"));
+        Assert.DoesNotContain("Arrow(Clone) (", armor[0]);              // the dead archer shoots no more
     }
 
     [Fact]
