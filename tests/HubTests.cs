@@ -16,7 +16,7 @@ public class HubTests
     }
 
     /// <summary>n presses down the pause panel's buttons.</summary>
-    static string Down(int n) { return string.Concat(Enumerable.Repeat("1 Vertical=-1\n1\n", n)); }
+    internal static string Down(int n) { return string.Concat(Enumerable.Repeat("1 Vertical=-1\n1\n", n)); }
 
     [Fact]
     public void H1_GameManagerLoadsTheSaveAndSurvivesIntoLoadingAndTheLevel()

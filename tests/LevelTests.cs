@@ -124,7 +124,7 @@ public class LevelTests
         Assert.Null(Line(s[2], "PauseMenu"));
         Assert.Contains("animator speed 1", Line(s[2], "Model"));
         Assert.NotEqual(Line(s[1], "Player"), Line(s[2], "Player"));
-        var next = Shows(run.Scene("Level1", "20\n1 Cancel\n5\nshow\n" + string.Concat(Enumerable.Repeat("1 Vertical=-1\n1\n", 5)) + "1 Submit\n1\n"));
+        var next = Shows(run.Scene("Level1", "20\n1 Cancel\n5\nshow\n" + HubTests.Down(5) + "1 Submit\n1\n"));
         Assert.Contains("text \"1280x720\"", Line(next[0], "ResolutionText"));
         Assert.Contains("slider 0.9", Line(next[0], "SFX"));
         Assert.EndsWith("\nquit\n", run.Output);                    // the last button, Quit
