@@ -232,7 +232,7 @@ namespace UnityEngine
             else if (o is Component c)
             {
                 DestroyComponent(c);
-                c.gameObject.components.Remove(c);
+                c.owner.components.Remove(c);
             }
             else o.destroyed = true;
         }

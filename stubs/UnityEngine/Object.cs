@@ -149,11 +149,12 @@ namespace UnityEngine
 
     public class Component : Object
     {
-        [NonSerialized] GameObject owner;
+        [NonSerialized] internal GameObject owner;
         internal virtual void Attach(GameObject go) { owner = go; }
 
-        public GameObject gameObject { get { return owner; } }
-        public Transform transform { get { return owner.transform; } }
+        /// <summary>As Unity, a destroyed component's object and transform can no longer be reached.</summary>
+        public GameObject gameObject { get { if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); return owner; } }
+        public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public override string name { get { return owner != null ? owner.name : base.name; } set { if (owner != null) owner.name = value; else base.name = value; } }
 
@@ -252,6 +253,8 @@ namespace UnityEngine
             resumeFrame = Time.frameCount + (endOfFrame && Engine.inEndOfFrame ? 1 : endOfFrame ? 0 : 1);
         }
     }
+
+    public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 
     public class YieldInstruction { }
 
