@@ -15,6 +15,9 @@ public class KeyDragon1 : MonoBehaviour
         myGO.gameObject.SetActive(false);
         MenuAchiev1.setKey += Activate;
     }
+    private void OnDestroy(){
+        MenuAchiev1.setKey -= Activate;
+    }
     private void Activate(){
         myGO.gameObject.SetActive(true);
     }

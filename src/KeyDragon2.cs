@@ -15,6 +15,9 @@ public class KeyDragon2 : MonoBehaviour
         myGO.gameObject.SetActive(false);
         MenuAchiev2.setKey += Activate;
     }
+    private void OnDestroy(){
+        MenuAchiev2.setKey -= Activate;
+    }
     private void Activate(){
         myGO.gameObject.SetActive(true);
     }

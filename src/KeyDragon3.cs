@@ -15,6 +15,9 @@ public class KeyDragon3 : MonoBehaviour
         myGO.gameObject.SetActive(false);
         MenuAchiev3.setKey += Activate;
     }
+    private void OnDestroy(){
+        MenuAchiev3.setKey -= Activate;
+    }
     private void Activate(){
         myGO.gameObject.SetActive(true);
     }

@@ -32,9 +32,11 @@ public class Level1Door : MonoBehaviour
         }
     }
     private void OnTriggerExit(Collider other) {
-        // Clears trophies shown for this level.
-        Reset();
-        StatsLevel.gameObject.SetActive(false);
+        if(other.tag.Equals(playerTag)){
+            // Clears trophies shown for this level.
+            Reset();
+            StatsLevel.gameObject.SetActive(false);
+        }
     }
 
     private void OnTriggerStay(Collider other) {

@@ -49,11 +49,11 @@ public class Menu : MonoBehaviour
     }
 
     /// <summary>
-    /// Flips on every start-button press and routes to ToPause or ToGame.
+    /// On every start-button press, resumes from Pause and pauses from Game.
     /// </summary>
     private void SwitchPause()
     {
-        paused = !paused;
+        paused = currentState != GameState.Pause;
 
         if (paused) ToPause(); else ToGame();
     }

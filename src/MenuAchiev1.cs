@@ -18,6 +18,10 @@ public class MenuAchiev1 : MonoBehaviour
         GM = FindObjectOfType<GameManager>();
         Level1Door.setIndex += GetIndex;
     }
+    private void OnDestroy()
+    {
+        Level1Door.setIndex -= GetIndex;
+    }
     /// <summary>
     /// Door number 1 becomes save slot 0. Coins and time are always sent; the key only if
     /// collected.

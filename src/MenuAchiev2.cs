@@ -18,6 +18,10 @@ public class MenuAchiev2 : MonoBehaviour
         GM = FindObjectOfType<GameManager>();
         Level2Door.setIndex += GetIndex;
     }
+    private void OnDestroy()
+    {
+        Level2Door.setIndex -= GetIndex;
+    }
     /// <summary>
     /// Door number 2 becomes save slot 1. Coins and time are always sent; the key only if
     /// collected.

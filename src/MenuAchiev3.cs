@@ -17,6 +17,10 @@ public class MenuAchiev3 : MonoBehaviour
         GM = FindObjectOfType<GameManager>();
         Level3Door.setIndex += GetIndex;
     }
+    private void OnDestroy()
+    {
+        Level3Door.setIndex -= GetIndex;
+    }
     /// <summary>
     /// Door number 3 becomes save slot 2. Coins and time are always sent; the key only if
     /// collected.

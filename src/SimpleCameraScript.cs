@@ -7,10 +7,10 @@ public class SimpleCameraScript : MonoBehaviour
 
     private void LateUpdate()
     {
-        // Looks at the player before following, so the view angle is based on this frame's player
+        transform.position = new Vector3(player.position.x, transform.position.y, transform.position.z);
+
+        // Looks at the player after following, so the view angle is based on this frame's player
         // position.
         transform.LookAt(player.position);
-
-        transform.position = new Vector3(player.position.x, transform.position.y, transform.position.z);
     }
 }

@@ -92,6 +92,19 @@ public class HubTests
     }
 
     [Fact]
+    public void H3_AfterTheHubReloadsThroughMainMenuEachDoorStillShowsItsKey()
+    {
+        // pause Exit to MainMenu, skip the intro, Continue: the first hub's key icons and panels are gone
+        var run = Hub(keys: new[] { true, true, true });
+        var shows = Shows(run.Scene("levelselection", "1 Cancel\n" + Down(6) + "1 Submit\n220\n1 Submit\n70\n1 Submit\n40\n1 Vertical=-1\n1\n1 Submit\n130\n"
+            + "72 Horizontal=1\nshow\n72 Horizontal=1\nshow\n72 Horizontal=1\nshow\n"));
+        Assert.Contains("scene loaded: MainMenu\nscene loaded: levelselection\n", run.Output);
+        Assert.Contains("  Key (8, 5) image alpha 1\n", shows[0]);
+        Assert.Contains("  Key (14, 5) image alpha 1\n", shows[1]);
+        Assert.Contains("  Key (20, 5) image alpha 1\n", shows[2]);
+    }
+
+    [Fact]
     public void H4_LockedDoor3DoesNothingAndTheBossDoorWantsAllThreeKeys()
     {
         var output = Hub().Scene("levelselection", "216 Horizontal=1\n1 Action\n70\n96 Horizontal=1\n");
