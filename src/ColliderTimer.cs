@@ -19,14 +19,14 @@ public class ColliderTimer : MonoBehaviour {
     }
 
    /// <summary>
-   /// GameWinner fires for any collider entering, not only the player, and needs a subscriber.
+   /// GameWinner fires when the player enters, and needs a subscriber.
    /// </summary>
    void OnTriggerEnter(Collider other)
     {
         
-        GameWinner();
         if (other.tag.Equals("Player"))
         {
+            GameWinner();
             StopTime();
             StartCoroutine(TimeExit());
         }
@@ -47,8 +47,8 @@ public class ColliderTimer : MonoBehaviour {
     {
         float seconds = 0;
 
-        // seconds never goes negative, so the coroutine keeps calling ExitLevel every frame after
-        // 2 s until it is stopped.
+        // seconds never goes negative, so the coroutine ends only when ExitLevel is called once
+        // after 2 s, or when it is stopped.
         while (seconds >= 0)
         {
             seconds += paused ? 0 : Time.deltaTime;
@@ -56,6 +56,7 @@ public class ColliderTimer : MonoBehaviour {
             if (seconds >= 2)
             {
                 ExitLevel();
+                yield break;
             }
             yield return null;
 

@@ -23,6 +23,11 @@ public class DeathCounter : MonoBehaviour
         image = this.GetComponentInChildren<Image>();
     }
 
+    private void OnDestroy()
+    {
+        PlayerController.LoseLife -= StartCounting;
+    }
+
     // Update is called once per frame
     private void Update()
     {

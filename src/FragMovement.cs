@@ -38,14 +38,19 @@ public class FragMovement : MonoBehaviour
         scale = startScl;
     }
 
+    private void OnDestroy()
+    {
+        LevelManager.ResetLevel -= Resetting;
+    }
+
     // Update is called once per frame
     void Update()
     {
         scale = Mathf.MoveTowards(scale, finalScl, sclSpd * Time.deltaTime);
 
-        // Mathf.Cos and Mathf.Sin take radians, while the angle wraps at 360. For example, with
+        // Mathf.Cos and Mathf.Sin take radians, and the angle wraps at a full turn. For example, with
         // rotateSpd=2 the piece orbits about 2 radians per second.
-        angle = Mathf.Repeat(angle + rotateSpd * Time.deltaTime, 360);
+        angle = Mathf.Repeat(angle + rotateSpd * Time.deltaTime, 2 * Mathf.PI);
 
         graphic.transform.localScale = new Vector3(scale, scale, scale);
 

@@ -100,6 +100,7 @@ public class LevelManager : MonoBehaviour
 
 		GameState lastState = currentState;
 		currentState = GameState.Game;
+		paused = false;
 
 		// Leaving Pause raises GameUnPaused; leaving GameOver or Winner raises
 		// GameOverDesactivate.
@@ -210,9 +211,9 @@ public class LevelManager : MonoBehaviour
 
 	void SwitchPause()
 	{
-		// The pause flag flips on every Start press, even when the state change is refused; it
-		// also freezes PlayerTimer.
-		paused = !paused;
+		// A Start press resumes from Pause and asks for a pause from any other state, which
+		// ToPause refuses on the game-over and winner screens; the flag also freezes PlayerTimer.
+		paused = currentState != GameState.Pause;
 
 		if (paused)
 			ToPause();

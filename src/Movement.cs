@@ -192,6 +192,8 @@ public class Movement : MonoBehaviour
             canJump = false;
             keepJumping = true;
             bumpForce = Vector3.zero;
+            if (bumpCo != null)
+                StopCoroutine(bumpCo);
 
             if (jumpCo != null)
                 StopCoroutine(jumpCo);
@@ -399,7 +401,9 @@ public class Movement : MonoBehaviour
     [ContextMenu("Bump")]
     void Bump()
     {
-        StartCoroutine(BumpCo());
+        if (bumpCo != null)
+            StopCoroutine(bumpCo);
+        bumpCo = StartCoroutine(BumpCo());
     }
 
     /// <summary>

@@ -202,7 +202,7 @@ public class NewCameraBehaviour : MonoBehaviour
         speedCam = Vector2.zero;
         speedLook = Vector2.zero;
         differencePrevious = 0;
-        relativeLook.x = anchorDist;
+        relativeLook.x = dir * anchorDist;
         relativeLook.y = 0;
         onGround = false;
         vTarget = bottomRelative;

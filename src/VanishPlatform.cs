@@ -78,9 +78,9 @@ public class VanishPlatform : MonoBehaviour
 			alphaChannel += Time.deltaTime * fadingSpeed;
 			mat.color = new Color(orgColor.r, orgColor.g, orgColor.b, alphaChannel);
 
-			// On the way back the collider is re-enabled while alpha is still below that
-			// percentage, so with 1.0 it returns at the start of the fade-in.
-			if (colliderVanishPercentage > alphaChannel)
+			// On the way back the collider is re-enabled once alpha reaches that percentage, so
+			// with 1.0 it returns at the end of the fade-in.
+			if (alphaChannel >= colliderVanishPercentage)
 				platformCollider.enabled = true;
 			yield return 0;
 		}

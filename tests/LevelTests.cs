@@ -71,7 +71,7 @@ public class LevelTests
         var s = Shows(run.Scene("Level1",
             "20\n40 Horizontal=-1\n290 Horizontal=1\n" + // shield, past the fire to the activator
             "130 Horizontal=-1\nshow\n60\nshow\n" +        // back into the fire
-            "860 Horizontal=1\nshow\n1 Cancel\n1\nshow\n1 Vertical=-1\n1 Submit\n70\n"));
+            "860 Horizontal=1\nshow\n1 Cancel\n1\n1 Cancel\n1\nshow\n1 Vertical=-1\n1 Submit\n70\n"));
         Assert.Contains("collider off", Line(s[0], "Player"));
         Assert.Contains("dead] playing player death", Line(s[0], "Model"));
         Assert.DoesNotContain("renderer off", Line(s[0], "SwordDropped"));
@@ -84,20 +84,22 @@ public class LevelTests
         Assert.Null(Line(s[1], "Timer"));
         Assert.Null(Line(s[1], "KeyFrag"));
         Assert.Contains("renderer off", Line(s[1], "SwordDropped"));
-        // four more deaths: game over, stats hidden, restart selected; Cancel cannot pause it
+        // four more deaths: game over, stats hidden, restart selected; Cancel, even twice, neither pauses nor leaves it
         Assert.Contains("Restart (0, 0) selected", Line(s[2], "Restart"));
         Assert.Null(Line(s[2], "Stats"));
         Assert.Contains("one-shot game over music", Line(s[2], "Music"));
         Assert.Null(Line(s[3], "PauseMenu"));
+        Assert.Contains("Restart (0, 0) selected", Line(s[3], "Restart"));
         Assert.Contains("scene loaded: levelselection", run.Output);
     }
 
     [Fact]
-    public void L3_L4_HundredItemsGiveALifeAndRestartThroughTheHubBringsBackWhatTheLevelBeganWith()
+    public void L3_L4_L5_HundredItemsGiveALifeAndRestartThroughTheHubBringsBackWhatTheLevelBeganWith()
     {
         var run = new Run();
         run.WriteSave(new Game { index = 1, CoinsLevel = new byte[3], TimeLevel = new[] { "0000", "0000", "0000" }, DragonKeys = new bool[3], itemsLifes = 99 });
-        var s = Shows(run.Scene("levelselection", "72 Horizontal=1\n1 Action\n125\n20\n40 Horizontal=1\nshow\n1400 Horizontal=1\nshow\n1 Submit\n30\nshow\n"));
+        var s = Shows(run.Scene("levelselection", "72 Horizontal=1\n1 Action\n125\n20\n40 Horizontal=1\nshow\n1400 Horizontal=1\nshow\n1 Submit\n30\nshow\n" +
+            "130 Horizontal=1\n12 Horizontal=1 Jump\n160 Horizontal=1\n1 Action\n50 Horizontal=1\n1 Action\n220 Horizontal=1\n62\n80 Horizontal=1\n200\n72 Horizontal=1\n1\nshow\n"));
         Assert.Contains("text \" x 04\"", Line(s[0], "Lives"));
         Assert.Contains("text \" x 001\"", Line(s[0], "Coins"));
         Assert.Contains("Restart (0, 0) selected", Line(s[1], "Restart"));
@@ -105,6 +107,8 @@ public class LevelTests
         Assert.Contains("text \" x 03\"", Line(s[2], "Lives"));
         Assert.Contains("text \" x 99\"", Line(s[2], "Coins"));
         Assert.NotNull(Line(s[2], "Life"));
+        // then the goal: door 1 shows the three coins of this attempt alone, not those of the one that ended in game over
+        Assert.Contains("Coins (6, 5) text \"03/97\"", s[3]);
     }
 
     [Fact]
@@ -113,7 +117,8 @@ public class LevelTests
         var run = new Run();
         var s = Shows(run.Scene("Level1",
             "20\n10 Horizontal=1\n1 Cancel\n30 Horizontal=1\nshow\n" +
-            "1 Vertical=-1\n1 Submit\n1\n1 Vertical=-1\n1\n1 Vertical=-1\n1\n1 Horizontal=-1\n1\nshow\n1 Cancel\n10 Horizontal=1\nshow\n"));
+            "1 Vertical=-1\n1 Submit\n1\n1 Vertical=-1\n1\n1 Vertical=-1\n1\n1 Horizontal=-1\n1\nshow\n1 Cancel\n10 Horizontal=1\nshow\n" +
+            "1 Cancel\n1\n1 Submit\n1\n1 Cancel\n1\nshow\n"));   // resumed with the Resume button, Cancel pauses again
         Assert.Contains("Resume (0, 0) selected", Line(s[0], "Resume"));
         Assert.Contains("animator speed 0", Line(s[0], "Model"));
         Assert.Contains("text \"1920x1080\"", Line(s[0], "ResolutionText"));
@@ -124,6 +129,7 @@ public class LevelTests
         Assert.Null(Line(s[2], "PauseMenu"));
         Assert.Contains("animator speed 1", Line(s[2], "Model"));
         Assert.NotEqual(Line(s[1], "Player"), Line(s[2], "Player"));
+        Assert.NotNull(Line(s[3], "PauseMenu"));
         var next = Shows(run.Scene("Level1", "20\n1 Cancel\n5\nshow\n" + HubTests.Down(5) + "1 Submit\n1\n"));
         Assert.Contains("text \"1280x720\"", Line(next[0], "ResolutionText"));
         Assert.Contains("slider 0.9", Line(next[0], "SFX"));

@@ -67,6 +67,14 @@ public class PropTests
     }
 
     [Fact]
+    public void L5_ASwingThatReachesTheGoalIsNoWin()
+    {
+        // the player stops short of the goal and its hitbox enters it: the level goes on and can be paused
+        var s = Shows(new Run().Scene("Level1", LeverPulled + "220 Horizontal=1\n62\n55 Horizontal=1\n1 Fire1\n30\n1 Cancel\n5\nshow\n"))[0];
+        Assert.NotNull(Line(s, "PauseMenu"));
+    }
+
+    [Fact]
     public void L7_SpearAndMovingPlatformMoveToAndFroAndTheSpearKills()
     {
         var s = Shows(new Run().Scene("Level1", "20\nshow\n30\nshow\n60\nshow\n60\nshow\n60\nshow\n"));

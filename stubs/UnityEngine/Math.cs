@@ -275,6 +275,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static readonly float Epsilon = float.Epsilon;
+        public const float PI = (float)Math.PI;
 
         public static float Abs(float f) { return Math.Abs(f); }
         public static int Abs(int value) { return Math.Abs(value); }
