@@ -99,7 +99,12 @@ public class ArmorController : EnemyController
 
     protected override void ResetPosition()
     {
+        isDead = false;
         base.ResetPosition();
+        GetComponentInChildren<Collider>().enabled = true;
+        // Stops the old AI loop before starting a fresh one, so two loops never run at once.
+        StopAllCoroutines();
+        StartCoroutine(SimpleAI());
     }
 
     public override void HitEnemy()

@@ -19,6 +19,7 @@ public class BatAudio : MonoBehaviour
     private AudioSource audioSource;
 
     private bool attacking;
+    private bool paused;
     /// <summary>
     /// Keeps IdleSoundCo running. Only death clears it, and only ResetAudio sets it again.
     /// </summary>
@@ -84,7 +85,8 @@ public class BatAudio : MonoBehaviour
     {
         while (alive)
         {
-            if (!audioSource.isPlaying && attacking)
+            // Skipped while paused so that the paused source is not restarted with a new clip.
+            if (!audioSource.isPlaying && attacking && !paused)
             {
                 PlayAttackClip();
             }
@@ -127,11 +129,13 @@ public class BatAudio : MonoBehaviour
 
     private void SetPaused()
     {
+        paused = true;
         audioSource.Pause();
     }
 
     private void SetUnpaused()
     {
+        paused = false;
         audioSource.UnPause();
     }
     #endregion

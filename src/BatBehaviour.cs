@@ -209,12 +209,13 @@ public class BatBehaviour : EnemyController
         RaycastHit right = new RaycastHit();
         Ray leftRay = new Ray(leftStart, Vector3.up);
         Ray rightRay = new Ray(rightStart, Vector3.up);
-        bool res = Physics.Raycast(leftRay, out left, length) || Physics.Raycast(rightRay, out right, length);
+        bool res = Physics.Raycast(leftRay, out left, length) | Physics.Raycast(rightRay, out right, length);
 
         if (res)
         {
-            // The smaller of the two ray distances to a hit is used as the allowed move.
-            point = Mathf.Min(Mathf.Abs(leftStart.y - left.point.y), Mathf.Abs(rightStart.y - right.point.y));
+            // The smaller of the two ray distances to a hit is used as the allowed move; a ray that
+            // missed counts as its full length.
+            point = Mathf.Min(left.collider ? Mathf.Abs(leftStart.y - left.point.y) : length, right.collider ? Mathf.Abs(rightStart.y - right.point.y) : length);
         }
 
         return res;
@@ -229,11 +230,11 @@ public class BatBehaviour : EnemyController
         Ray rightRay = new Ray(rightStart, Vector3.down);
         Debug.DrawRay(leftStart, Vector3.down * length, Color.red);
         Debug.DrawRay(rightStart, Vector3.down * length, Color.red);
-        bool res = Physics.Raycast(leftRay, out left, length) || Physics.Raycast(rightRay, out right, length);
+        bool res = Physics.Raycast(leftRay, out left, length) | Physics.Raycast(rightRay, out right, length);
 
         if (res)
         {
-            point = Mathf.Min(Mathf.Abs(leftStart.y - left.point.y), Mathf.Abs(rightStart.y - right.point.y));
+            point = Mathf.Min(left.collider ? Mathf.Abs(leftStart.y - left.point.y) : length, right.collider ? Mathf.Abs(rightStart.y - right.point.y) : length);
         }
 
         return res;

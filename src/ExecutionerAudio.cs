@@ -32,12 +32,23 @@ public class ExecutionerAudio : MonoBehaviour
         // called. The controller events are not removed, since the controller is a parent.
         LevelManager.GameOnPaused += SetPaused;
         LevelManager.GameUnPaused += SetUnpaused;
+        LevelManager.ResetLevel += ResetAudio;
     }
 
     private void OnDestroy()
     {
         LevelManager.GameOnPaused -= SetPaused;
         LevelManager.GameUnPaused -= SetUnpaused;
+        LevelManager.ResetLevel -= ResetAudio;
+    }
+
+    void ResetAudio()
+    {
+        // Stops any idle loop that is still running so that restarting does not start a second
+        // one.
+        StopAllCoroutines();
+        alive = true;
+        StartCoroutine(IdleSoundCo());
     }
 
     private void Start()
@@ -47,8 +58,7 @@ public class ExecutionerAudio : MonoBehaviour
 
     IEnumerator IdleSoundCo()
     {
-        // The loop ends for good once a death clip has played, because nothing here sets alive
-        // back to true.
+        // The loop ends once a death clip has played; ResetAudio starts it again.
         while (alive)
         {
             // A new walk clip starts only when the last clip has finished, so an attack clip is

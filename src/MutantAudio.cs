@@ -34,12 +34,25 @@ public class MutantAudio : MonoBehaviour
 
         LevelManager.GameOnPaused += SetPaused;
         LevelManager.GameUnPaused += SetUnpaused;
+        LevelManager.ResetLevel += ResetAudio;
     }
 
     private void OnDestroy()
     {
         LevelManager.GameOnPaused -= SetPaused;
         LevelManager.GameUnPaused -= SetUnpaused;
+        LevelManager.ResetLevel -= ResetAudio;
+    }
+
+    void ResetAudio()
+    {
+        // Stops any idle loop that is still running so that restarting does not start a second
+        // one.
+        StopAllCoroutines();
+        alive = true;
+        // Cleared so the mutant starts with walk clips even if it died while running.
+        running = false;
+        StartCoroutine(IdleSoundCo());
     }
 
     private void StopRunning()
@@ -62,7 +75,7 @@ public class MutantAudio : MonoBehaviour
 
     IEnumerator IdleSoundCo()
     {
-        // Exits after death and is never restarted, because this class has no reset handler.
+        // Exits after death; ResetAudio starts it again.
         while (alive)
         {
             if (!audioSource.isPlaying && !paused)

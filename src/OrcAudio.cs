@@ -165,8 +165,9 @@ public class OrcAudio : MonoBehaviour
         // Stops the old loop first so that two idle loops never run at once after a reset.
         StopAllCoroutines();
 
-        // running is not cleared here, so an orc that died while running goes back to run clips.
         alive = true;
+        // Cleared so the orc starts with idle clips even if it died or was reset while running.
+        running = false;
 
         StartCoroutine(IdleSoundCo());
     }

@@ -28,12 +28,23 @@ public class SoldierAudio : MonoBehaviour
 
         LevelManager.GameOnPaused += SetPaused;
         LevelManager.GameUnPaused += SetUnpaused;
+        LevelManager.ResetLevel += ResetAudio;
     }
 
     private void OnDestroy()
     {
         LevelManager.GameOnPaused -= SetPaused;
         LevelManager.GameUnPaused -= SetUnpaused;
+        LevelManager.ResetLevel -= ResetAudio;
+    }
+
+    void ResetAudio()
+    {
+        // Stops any idle loop that is still running so that restarting does not start a second
+        // one.
+        StopAllCoroutines();
+        alive = true;
+        StartCoroutine(IdleSoundCo());
     }
 
     private void Start()
@@ -57,7 +68,7 @@ public class SoldierAudio : MonoBehaviour
 
     private void PlayDeathClip()
     {
-        // Stops the loop for good because this class has no reset handler.
+        // Stops the loop until ResetAudio starts it again.
         alive = false;
 
         if (deathClips.Length > 0)

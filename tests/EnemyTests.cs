@@ -46,6 +46,7 @@ public class EnemyTests
         // the wolf kills the player standing near it: both come back whole
         Assert.Contains("text \" x 01\"", s[3]);
         Assert.Contains("[trigger reset, running]", Of(s[3], "Soldier", "Animation"));
+        Assert.Contains("playing executioner steps", Of(s[3], "Executioner", "Audio"));
         Assert.DoesNotContain("collider off", Of(s[3], "Soldier") + Of(s[3], "Executioner"));
         Assert.DoesNotContain("dissolve", Of(s[3], "Soldier", "Animation") + Of(s[3], "Executioner", "Animation"));
         Assert.DoesNotContain("renderer off", Of(s[3], "Executioner", "axe"));
@@ -87,6 +88,11 @@ public class EnemyTests
         Assert.Contains("[running, jumping]", Of(s[2], "Mutant", "Animation"));
         Assert.Contains("playing mutant jump", Of(s[2], "Mutant", "Audio"));
         Assert.True(Pos(Of(s[2], "Mutant"), 1) > 2);
+        // killed, then the archer's arrow costs a life: the mutant comes back with its steps
+        var reset = Level2("20\n" + Swing(39) + "show\n24 Horizontal=1\n300\nshow\n");
+        Assert.Contains("collider off", Of(reset[0], "Mutant"));
+        Assert.Contains("text \" x 02\"", reset[1]);
+        Assert.Contains("playing mutant steps", Of(reset[1], "Mutant", "Audio"));
     }
 
     [Fact]
@@ -107,6 +113,18 @@ public class EnemyTests
         Assert.Contains("rotation (0, 270, 0) animator speed 1 [trigger attack]", Of(armor[0], "Armor", "Animation"));
         Assert.Contains("collider off", Of(armor[0], "Player"));
         Assert.DoesNotContain("Arrow(Clone) (", armor[0]);              // the dead archer shoots no more
+    }
+
+    [Fact]
+    public void E1_ArmorKilledComesBackOnResetAndStrikesAgain()
+    {
+        // a swing kills the armor, the bat kills the player; the way again to the armor
+        var s = Level2(PastArcher + "36 Horizontal=1\n1 Fire1\n30\nshow\n162 Horizontal=1\n200\nshow\n" + PastArcher + "42 Horizontal=1\n30\nshow\n");
+        Assert.Contains("collider off", Of(s[0], "Armor"));
+        Assert.Contains("text \" x 02\"", s[1]);
+        Assert.Equal("Armor (124, 0.01)", Of(s[1], "Armor"));
+        Assert.Contains("[trigger attack]", Of(s[2], "Armor", "Animation"));
+        Assert.Contains("collider off", Of(s[2], "Player"));
     }
 
     [Fact]
@@ -141,5 +159,9 @@ public class EnemyTests
             Assert.Contains("animator speed 0", Of(s[1], enemy, "Animation"));
             Assert.DoesNotContain("playing", Of(s[1], enemy, "Audio") ?? "");
         }
+        // paused mid-swoop, the bat plays no new wing beat
+        var bat = Level2(PastArcher + "36 Horizontal=1\n1 Fire1\n30\n162 Horizontal=1\n18\n1 Cancel\n30\nshow\n")[0];
+        Assert.Contains("[Attack]", Of(bat, "Bat", "Animation"));
+        Assert.DoesNotContain("playing", Of(bat, "Bat", "Audio"));
     }
 }
