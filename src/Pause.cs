@@ -26,14 +26,14 @@ public class Pause : MonoBehaviour
     private string[] resolutions = new string[]{"1920 1080", "1280 720", "720 480"};
     private void Awake()
     {
-        Menu.GameOnPaused += LevelManager_GameOnPaused;
-        Menu.GameUnPaused += LevelManager_GameUnPaused;
+        Menu.GameOnPaused += Menu_GameOnPaused;
+        Menu.GameUnPaused += Menu_GameUnPaused;
     }
 
     private void OnDestroy()
     {
-        Menu.GameOnPaused -= LevelManager_GameOnPaused;
-        Menu.GameUnPaused -= LevelManager_GameUnPaused;
+        Menu.GameOnPaused -= Menu_GameOnPaused;
+        Menu.GameUnPaused -= Menu_GameUnPaused;
     }
 
     /// <summary>
@@ -46,12 +46,12 @@ public class Pause : MonoBehaviour
         SetPlayerPrefs();
     }
 
-    private void LevelManager_GameOnPaused()
+    private void Menu_GameOnPaused()
     {
         gameObject.SetActive(true);
     }
 
-    private void LevelManager_GameUnPaused()
+    private void Menu_GameUnPaused()
     {
         gameObject.SetActive(false);
     }
