@@ -78,7 +78,7 @@ public class MainMenuController : MonoBehaviour
         musicSlider.value = value;
         audiomanager.ChangeMusicVolume(value);
 
-        string res = PlayerPrefs.GetString("Resolution", "1920 1080");
+        string res = PlayerPrefs.GetString("Resolution", resolutions[0]);
         // If the saved resolution is not in the list, resIndex keeps its current value.
         for (int i = 0; i < resolutions.Length; i++)
         {

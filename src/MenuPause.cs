@@ -121,7 +121,7 @@ public class MenuPause : MonoBehaviour
 
         // If the saved string is not in the list, resIndex stays 0 and the first resolution is
         // used.
-        string s = PlayerPrefs.GetString("Resolution", "1920 1080");
+        string s = PlayerPrefs.GetString("Resolution", resolutions[0]);
 
         for (int i = 0; i < resolutions.Length; i++)
         {

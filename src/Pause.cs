@@ -23,7 +23,7 @@ public class Pause : MonoBehaviour
     /// <summary>
     /// Entries are "width height" and must split on one space into two integers.
     /// </summary>
-    private string[] resolutions = new string[]{"1920 1080", "1280 720", "720 480"};
+    private string[] resolutions = Constants.RESOLUTIONS;
     private void Awake()
     {
         Menu.GameOnPaused += Menu_GameOnPaused;
