@@ -197,8 +197,7 @@ public class BatBehaviour : EnemyController
     {
         // y = (x^2 - 2|x|L)·height/L^2, which is 0 at x=0, -height at |x|=L, and back to 0 at
         // |x|=2L. For example, with L=4, height=2 and x=4, y = (16-32)/16·2 = -2.
-        float result = ((Xcoord*Xcoord) - Mathf.Sign(Xcoord) * 2 * Xcoord * attackLength) * inv * height;
-        return result;
+        return ((Xcoord*Xcoord) - Mathf.Sign(Xcoord) * 2 * Xcoord * attackLength) * inv * height;
     }
 
     private bool CheckTop(ref float point, float length = 0.1f)

@@ -39,8 +39,6 @@ public class CollectableItem : MonoBehaviour
     {
         if (other.tag.Equals(playerTag))
         {
-            PlayerController player = other.GetComponent<PlayerController>();
-
             // Turns off the parent before raising GetItem. This throws if no handler is
             // subscribed.
             transform.parent.gameObject.SetActive(false);

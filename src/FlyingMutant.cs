@@ -203,8 +203,7 @@ public class FlyingMutant : EnemyController
     private float ParabolaResult(float Xcoord)
     {
         // Same arc as the bat: 0 at the start, -height at |x|=relativePos.x.
-        float result = ((Xcoord * Xcoord) - Mathf.Sign(Xcoord) * 2 * Xcoord * relativePos.x) * inv * height;
-        return result;
+        return ((Xcoord * Xcoord) - Mathf.Sign(Xcoord) * 2 * Xcoord * relativePos.x) * inv * height;
     }
 
 }

@@ -17,16 +17,13 @@ public class ItemCollision : MonoBehaviour
     private void Awake()
     {
         CollectableItem.GetItem += PlayParticles;
-        // The frag takes the key's mesh so the effect matches the collected key. aux.mesh gives an
-        // instance of that mesh.
+        // The frag takes the key's mesh so the effect matches the collected key. MeshFilter.mesh
+        // gives an instance of that mesh.
         GameObject dragonKey = GameObject.FindGameObjectWithTag("DragonKey");
 
         if (dragonKey != null)
         {
-            MeshFilter aux;
-            aux = dragonKey.GetComponentInChildren<MeshFilter>();
-
-            Mesh fragMesh = aux.mesh;
+            Mesh fragMesh = dragonKey.GetComponentInChildren<MeshFilter>().mesh;
             fragObj.GetComponentInChildren<MeshFilter>(true).sharedMesh = fragMesh;
 
         }

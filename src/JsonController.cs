@@ -39,7 +39,7 @@ public static class SaveLoad
         ruta= rutaa.Substring(0,home) + "Documents/My Games/Dragons Ruin";
         // CreateDirectory does nothing if the folder already exists, so this runs the same on
         // every first use.
-        var direccion = Directory.CreateDirectory(ruta);
+        Directory.CreateDirectory(ruta);
         return ruta;
     }
 

@@ -142,7 +142,7 @@ public class MenuPause : MonoBehaviour
 
         int isFullScreen = PlayerPrefs.GetInt("Fullscreen", 1);
         // Any stored value other than 1 is treated as windowed, but only 0 shows the off image.
-        Screen.fullScreen = isFullScreen==1 ? true : false;
+        Screen.fullScreen = isFullScreen == 1;
         onImage.SetActive(isFullScreen == 1);
         offImage.SetActive(isFullScreen == 0);
     }

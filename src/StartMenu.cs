@@ -24,6 +24,6 @@ public class StartMenu : MonoBehaviour {
     void Start()
     {
         // The load starts in Start, after Awake has read the index.
-        AsyncOperation async =SceneManager.LoadSceneAsync(level);
+        SceneManager.LoadSceneAsync(level);
     }
 }
