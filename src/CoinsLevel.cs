@@ -15,33 +15,33 @@ public class CoinsLevel : MonoBehaviour
     private void Awake()
     {
         myText = GetComponent<TextMeshProUGUI>();
-        MenuAchiev1.setCoins += NumberItemLifes;
-        MenuAchiev2.setCoins += NumberItemLifes;
-        MenuAchiev3.setCoins += NumberItemLifes;
+        MenuAchiev1.setCoins += ShowCoins;
+        MenuAchiev2.setCoins += ShowCoins;
+        MenuAchiev3.setCoins += ShowCoins;
     }
 
     private void OnDestroy()
     {
-        MenuAchiev1.setCoins -= NumberItemLifes;
-        MenuAchiev2.setCoins -= NumberItemLifes;
-        MenuAchiev3.setCoins -= NumberItemLifes;
+        MenuAchiev1.setCoins -= ShowCoins;
+        MenuAchiev2.setCoins -= ShowCoins;
+        MenuAchiev3.setCoins -= ShowCoins;
     }
     /// <summary>
     /// index is zero-based; each case pairs the count with that level's coin total. "#00" pads to
     /// two digits, e.g. 5 gives "05/97".
     /// </summary>
-    void NumberItemLifes(byte intParam, byte index)
+    void ShowCoins(byte coins, byte index)
     {
         switch (index)
         {
             case 0:
-                myText.text = intParam.ToString("#00") + "/97";
+                myText.text = coins.ToString("#00") + "/97";
                 break;
             case 1:
-                myText.text = intParam.ToString("#00") + "/218";
+                myText.text = coins.ToString("#00") + "/218";
                 break;
             case 2:
-                myText.text = intParam.ToString("#00") + "/232";
+                myText.text = coins.ToString("#00") + "/232";
                 break;
             default:
                 Debug.Log("Error!");

@@ -57,7 +57,7 @@ public class GameManager : MonoBehaviour
         current.lifes = lifes;
     }
     /// <summary>
-    /// Returns the saved index. Getindex below returns the door number chosen in this session.
+    /// Returns the saved index. GetLevel below returns the door number chosen in this session.
     /// </summary>
     public byte GetIndex(){
         return current.index;
@@ -97,12 +97,12 @@ public class GameManager : MonoBehaviour
         Level3Door.IndexNum -= Level;
     }
 
-    void Level(byte intparam)
+    void Level(byte level)
     {
-        index = intparam;
+        index = level;
     }
 
-    public byte Getindex(){
+    public byte GetLevel(){
         return index;
     }
 

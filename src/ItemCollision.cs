@@ -34,9 +34,9 @@ public class ItemCollision : MonoBehaviour
         CollectableItem.GetItem -= PlayParticles;
     }
 
-    private void PlayParticles(string stringParam)
+    private void PlayParticles(string tag)
     {
-        switch (stringParam)
+        switch (tag)
         {
             case "DragonKey":
                 fragObj.SetActive(true);

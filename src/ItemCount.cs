@@ -18,10 +18,10 @@ public class ItemCount : MonoBehaviour {
         LevelManager.countItems -= NumberItemLifes;
         LevelManager.ResetItems -= Reset;
     }
-    private void NumberItemLifes(int intParam) {
+    private void NumberItemLifes(int itemsLifes) {
 
         // Custom format pads to three digits, e.g. 7 shows as " x 007".
-        this.myText.text = " x" + intParam.ToString(" #000");
+        this.myText.text = " x" + itemsLifes.ToString(" #000");
 
     }
     private void Reset(byte Item) {

@@ -28,15 +28,15 @@ public static class SaveLoad
     {
         int count = 0;
         int home = 0;
-        string Class = "/";
-        string rutaa=Application.persistentDataPath;
+        string separador = "/";
+        string rutaPersistente=Application.persistentDataPath;
         while (count <= 2)
         {
-            home = rutaa.IndexOf(Class, home);
+            home = rutaPersistente.IndexOf(separador, home);
             count += 1;
             home += 1;
         }
-        ruta= rutaa.Substring(0,home) + "Documents/My Games/Dragons Ruin";
+        ruta= rutaPersistente.Substring(0,home) + "Documents/My Games/Dragons Ruin";
         // CreateDirectory does nothing if the folder already exists, so this runs the same on
         // every first use.
         Directory.CreateDirectory(ruta);

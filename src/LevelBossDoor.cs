@@ -30,17 +30,17 @@ public class LevelBossDoor : MonoBehaviour
     /// Checks key slots 0 to 2 and stops at the first one missing.
     /// </summary>
     private bool ComprobationKeys(){
-        bool aux = true;
+        bool allKeys = true;
         for(byte i = 0; i < 3; i++){
             if(GM.GetDragonKeys(i)){
                 continue;
             }
             else{
-                aux = false;
+                allKeys = false;
                 break;
             }
         }
-        return aux;
+        return allKeys;
     }
     #endregion
 }

@@ -49,7 +49,7 @@ public class LevelManager : MonoBehaviour
 			GM = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();
 			itemsLifes = GM.GetitemsLifes();
 			lifes = GM.Getlifes();
-			index = GM.Getindex();
+			index = GM.GetLevel();
 			// The level index read from the GameManager is decremented here, and this value is
 			// what ToWinnerGame writes back.
 			index--;
@@ -134,9 +134,9 @@ public class LevelManager : MonoBehaviour
 		GM.SetTimeLevel(timing, index);
 	}
 
-	void Items(string stringParam)
+	void Items(string tag)
 	{
-		switch (stringParam)
+		switch (tag)
 		{
 			case "DragonKey":
 				keyStone = true;

@@ -21,9 +21,9 @@ public class LifeCount : MonoBehaviour
 	/// <summary>
 	/// The " #00" format pads to two digits, e.g. 3 becomes " x 03".
 	/// </summary>
-	void NumberLifes(int intParam)
+	void NumberLifes(int lifes)
 	{
-		myText.text = " x" + intParam.ToString(" #00");
+		myText.text = " x" + lifes.ToString(" #00");
     }
 
     void Reset(byte life)

@@ -218,18 +218,18 @@ public class Movement : MonoBehaviour
     {
         float timer = 0.0f;
         float targetForce = maxJumpForce;
-        bool aux = false;
+        bool jumpCut = false;
         float proportionCompleted = 0;
 
         while (timer < jumpTime) 
         {
-            if (!keepJumping && !aux)
+            if (!keepJumping && !jumpCut)
             {
                 // The timer only jumps forward, never back, when the release comes after the
                 // descending point has passed.
                 if (descendingStartPoint > proportionCompleted)
                     timer = jumpTime * descendingStartPoint;
-                aux = true;
+                jumpCut = true;
             }
 
             proportionCompleted = timer / jumpTime;

@@ -9,28 +9,28 @@ public class ScriptVideo : MonoBehaviour
 {
     private GameManager GM;
     private Menu M;
-    private Canvas myCanvas, myCanvas2;
+    private Canvas myCanvas, hudCanvas;
     private VideoPlayer myVideo;
-    private GameObject myGO;
+    private GameObject audioManagerGO;
     private byte index;
 
     void Awake()
     {
         M = GameObject.FindGameObjectWithTag("MenuManager").GetComponent<Menu>();
-        myGO = FindObjectOfType<AudioManager>().gameObject;
-        myCanvas2 = GameObject.FindGameObjectWithTag("DeathAlpha").GetComponent<Canvas>();
+        audioManagerGO = FindObjectOfType<AudioManager>().gameObject;
+        hudCanvas = GameObject.FindGameObjectWithTag("DeathAlpha").GetComponent<Canvas>();
         myVideo = GetComponent<VideoPlayer>();
         myCanvas = GetComponentInParent<Canvas>();
         GM = GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>(); 
-        index = GM.Getindex();
+        index = GM.GetLevel();
         // Any nonzero index skips the video and restores the canvas and audio at once.
         if(index != 0){
             VideoOff();
         }
         else{
             M.ToPause(); 
-            myCanvas2.gameObject.SetActive(false);
-            myGO.SetActive(false);
+            hudCanvas.gameObject.SetActive(false);
+            audioManagerGO.SetActive(false);
             // Handles the video ending on its own; a button press goes through VideoStop instead.
             myVideo.loopPointReached += OnMovieFinished; 
         }
@@ -46,8 +46,8 @@ public class ScriptVideo : MonoBehaviour
 
     void VideoOff(){
         myCanvas.gameObject.SetActive(false);
-        myCanvas2.gameObject.SetActive(true);
-        myGO.SetActive(true);
+        hudCanvas.gameObject.SetActive(true);
+        audioManagerGO.SetActive(true);
     }
 
     void VideoStop(){

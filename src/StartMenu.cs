@@ -18,7 +18,7 @@ public class StartMenu : MonoBehaviour {
         GM= GameObject.FindGameObjectWithTag("GameManager").GetComponent<GameManager>();
         // Requires an object tagged GameManager in the scene; its index is the build index loaded
         // in Start.
-        level = GM.Getindex();
+        level = GM.GetLevel();
     }
 
     void Start()

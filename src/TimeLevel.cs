@@ -11,9 +11,9 @@ public class TimeLevel : MonoBehaviour
     private void Awake()
     {
         myText = GetComponent<TextMeshProUGUI>();
-        MenuAchiev1.setTime += NumberItemLifes;
-        MenuAchiev2.setTime += NumberItemLifes;
-        MenuAchiev3.setTime += NumberItemLifes;
+        MenuAchiev1.setTime += ShowTime;
+        MenuAchiev2.setTime += ShowTime;
+        MenuAchiev3.setTime += ShowTime;
         Level1Door.Reset += Desactivate;
         Level2Door.Reset += Desactivate;
         Level3Door.Reset += Desactivate;
@@ -22,23 +22,23 @@ public class TimeLevel : MonoBehaviour
 
     private void OnDestroy()
     {
-        MenuAchiev1.setTime -= NumberItemLifes;
-        MenuAchiev2.setTime -= NumberItemLifes;
-        MenuAchiev3.setTime -= NumberItemLifes;
+        MenuAchiev1.setTime -= ShowTime;
+        MenuAchiev2.setTime -= ShowTime;
+        MenuAchiev3.setTime -= ShowTime;
         Level1Door.Reset -= Desactivate;
         Level2Door.Reset -= Desactivate;
         Level3Door.Reset -= Desactivate;
     }
     /// <summary>
-    /// stringParam is digits in MMSS form and must be at least two characters. "0130" shows "01''
+    /// time is digits in MMSS form and must be at least two characters. "0130" shows "01''
     /// 30 '" and converts to 130.
     /// </summary>
-    void NumberItemLifes(string stringParam, byte index)
+    void ShowTime(string time, byte index)
     {
-        string minutos = stringParam.Substring(0,2);
-        string segundos = stringParam.Substring(2);
+        string minutos = time.Substring(0,2);
+        string segundos = time.Substring(2);
         myText.text = minutos +  "'' "  + segundos + " '";
-        int numeroConvertido = System.Convert.ToInt32(stringParam);
+        int numeroConvertido = System.Convert.ToInt32(time);
         // A stored 0 means no recorded time; 10000 falls outside every band, so no trophy shows.
         if(numeroConvertido == 0){
             numeroConvertido += 10000;
