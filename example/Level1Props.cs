@@ -1,4 +1,4 @@
-// Level1's props and hazards (job L7), right of the activator: a statue that breaks, the key door,
+// Level1's props and hazards, right of the activator: a statue that breaks, the key door,
 // the lever with its door, the vanishing and the moving platforms, and the spear.
 // The map with x positions is in the README.
 using UnityEngine;

@@ -1,5 +1,5 @@
 // The start: `<scene> [<input-file>]` runs a scene with input from the file (or standard input);
-// `postfx <included-shader>... [-- <other-name>...]` is the library example (job P1).
+// `postfx <included-shader>... [-- <other-name>...]` is the library example.
 using System;
 using System.IO;
 using System.Linq;

@@ -27,7 +27,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E1_SoldierAndExecutionerPatrolStrikeDieDissolveAndComeBackOnReset()
+    public void SoldierAndExecutionerPatrolStrikeDieDissolveAndComeBackOnReset()
     {
         var s = Level2("20\n120 Horizontal=1\n60\nshow\n200\nshow\n120\n" + Swing(17) + "show\n400\nshow\n");
         Assert.Contains("[running]", Of(s[0], "Soldier", "Animation"));
@@ -54,7 +54,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E1_WolfChasesAndBitesOrcStrikesWithParticlesAndAStompKills()
+    public void WolfChasesAndBitesOrcStrikesWithParticlesAndAStompKills()
     {
         var s = Level2("20\n" + Swing(16) + "24 Horizontal=1\n10\nshow\n80\nshow\n");
         Assert.InRange(Pos(Of(s[0], "Wolf"), 0), 44, 47.9f);
@@ -80,7 +80,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E1_MutantPatrolsThenChasesAndJumpsInItsZone()
+    public void MutantPatrolsThenChasesAndJumpsInItsZone()
     {
         var s = Level2("20\n" + Swing(30) + "36 Horizontal=1\nshow\n100\nshow\n30 Jump\nshow\n");
         Assert.NotEqual(Pos(Of(s[0], "Mutant"), 0), Pos(Of(s[1], "Mutant"), 0));
@@ -96,7 +96,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E1_ArcherShootsPooledArrowsAndTheArmorTurnsAndStrikes()
+    public void ArcherShootsPooledArrowsAndTheArmorTurnsAndStrikes()
     {
         var s = Level2("20\n" + Swing(39) + "24 Horizontal=1\n60\nshow\n16\n1 Fire1\n30\nshow\n10 Horizontal=1\nshow\n" +
             "14 Horizontal=1\n1 Horizontal=1 Fire1\n30 Horizontal=1\n29\n1 Fire1\n20\n52\n1 Fire1\n15\n28 Horizontal=1\n36 Horizontal=1 Jump\n24 Horizontal=1\n30\nshow\n");
@@ -116,7 +116,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E1_ArmorKilledComesBackOnResetAndStrikesAgain()
+    public void ArmorKilledComesBackOnResetAndStrikesAgain()
     {
         // a swing kills the armor, the bat kills the player; the way again to the armor
         var s = Level2(PastArcher + "36 Horizontal=1\n1 Fire1\n30\nshow\n162 Horizontal=1\n200\nshow\n" + PastArcher + "42 Horizontal=1\n30\nshow\n");
@@ -128,7 +128,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E1_BatSwoopsBatWaveWavesAndFlyingMutantFollowsAndSlams()
+    public void BatSwoopsBatWaveWavesAndFlyingMutantFollowsAndSlams()
     {
         var s = Level2(PastArcher + "36 Horizontal=1\n1 Fire1\n30\n162 Horizontal=1\n18\nshow\n1 Fire1\n30\nshow\n175 Horizontal=1\nshow\n60\nshow\n104\n1 Fire1\n30\nshow\n"
             + "540 Horizontal=1\n75\nshow\n45\nshow\n");
@@ -150,7 +150,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void E1_PauseFreezesEnemiesTheirAnimatorsAndSounds()
+    public void PauseFreezesEnemiesTheirAnimatorsAndSounds()
     {
         var s = Level2("20\n1 Cancel\n60\nshow\n60\nshow\n");
         foreach (var enemy in new[] { "Soldier", "Executioner", "Wolf", "Orc", "Mutant", "Archer", "Armor" })

@@ -19,7 +19,7 @@ public class HubTests
     internal static string Down(int n) { return string.Concat(Enumerable.Repeat("1 Vertical=-1\n1\n", n)); }
 
     [Fact]
-    public void H1_GameManagerLoadsTheSaveAndSurvivesIntoLoadingAndTheLevel()
+    public void GameManagerLoadsTheSaveAndSurvivesIntoLoadingAndTheLevel()
     {
         var shows = Shows(Hub().Scene("levelselection", "72 Horizontal=1\n1 Action\n60\nshow\n70\nshow\n"));
         Assert.Contains("Loading)\nGameManager (0, 0)", shows[0]);
@@ -27,7 +27,7 @@ public class HubTests
     }
 
     [Fact]
-    public void L5_TheGoalStoresTheResultsInTheManagerThatSurvivesAndTheHubShowsThem()
+    public void TheGoalStoresTheResultsInTheManagerThatSurvivesAndTheHubShowsThem()
     {
         // door 1, then Level1: over the fire, the key, the key door, the lever, past the spear to the goal
         var shows = Shows(Hub().Scene("levelselection", "72 Horizontal=1\n1 Action\n125\n20\n130 Horizontal=1\n12 Horizontal=1 Jump\n" +
@@ -41,7 +41,7 @@ public class HubTests
     }
 
     [Fact]
-    public void H2_IntroVideoOnTheFirstVisitPausesTheHubUntilAJumpPress()
+    public void IntroVideoOnTheFirstVisitPausesTheHubUntilAJumpPress()
     {
         var shows = Shows(Hub(index: 0).Scene("levelselection", "30 Horizontal=1\nshow\n1 Jump\n1\nshow\n30 Horizontal=1\nshow\n"));
         Assert.Contains("Video (0, 0) video playing", shows[0]);
@@ -57,7 +57,7 @@ public class HubTests
     }
 
     [Fact]
-    public void H2_TheVideoEndingByItselfUnpausesTheHubAndALaterVisitSkipsIt()
+    public void TheVideoEndingByItselfUnpausesTheHubAndALaterVisitSkipsIt()
     {
         var shows = Shows(Hub(index: 0).Scene("levelselection", "600\n1\nshow\n30 Horizontal=1\nshow\n"));
         Assert.DoesNotContain("Video", shows[0]);
@@ -67,7 +67,7 @@ public class HubTests
     }
 
     [Fact]
-    public void H3_DoorPanelShowsTheLevelsCoinsTimeTrophiesAndKeyWhileThePlayerStandsThere()
+    public void DoorPanelShowsTheLevelsCoinsTimeTrophiesAndKeyWhileThePlayerStandsThere()
     {
         var run = Hub(coins: new byte[] { 12, 0, 0 }, times: new[] { "0125", "0000", "0000" }, keys: new[] { true, false, false });
         var shows = Shows(run.Scene("levelselection", "72 Horizontal=1\n1\nshow\n72 Horizontal=-1\nshow\n"));
@@ -79,7 +79,7 @@ public class HubTests
     }
 
     [Fact]
-    public void H3_TrophyBandsPerLevelAreClearedOnLeavingAndKeysAndTotalsBelongToTheirLevel()
+    public void TrophyBandsPerLevelAreClearedOnLeavingAndKeysAndTotalsBelongToTheirLevel()
     {
         var run = Hub(coins: new byte[] { 5, 200, 0 }, times: new[] { "0030", "0530", "0000" }, keys: new[] { false, true, false });
         var shows = Shows(run.Scene("levelselection", "72 Horizontal=1\nshow\n72 Horizontal=1\nshow\n72 Horizontal=1\nshow\n"));
@@ -92,7 +92,7 @@ public class HubTests
     }
 
     [Fact]
-    public void H3_AfterTheHubReloadsThroughMainMenuEachDoorStillShowsItsKey()
+    public void AfterTheHubReloadsThroughMainMenuEachDoorStillShowsItsKey()
     {
         // pause Exit to MainMenu, skip the intro, Continue: the first hub's key icons and panels are gone
         var run = Hub(keys: new[] { true, true, true });
@@ -105,7 +105,7 @@ public class HubTests
     }
 
     [Fact]
-    public void H4_LockedDoor3DoesNothingAndTheBossDoorWantsAllThreeKeys()
+    public void LockedDoor3DoesNothingAndTheBossDoorWantsAllThreeKeys()
     {
         var output = Hub().Scene("levelselection", "216 Horizontal=1\n1 Action\n70\n96 Horizontal=1\n");
         Assert.DoesNotContain("scene loaded: Loading", output);
@@ -115,7 +115,7 @@ public class HubTests
     }
 
     [Fact]
-    public void H5_CancelPausesTheHubAndResumingSavesTheSettings()
+    public void CancelPausesTheHubAndResumingSavesTheSettings()
     {
         var run = Hub();
         var shows = Shows(run.Scene("levelselection", "1 Cancel\n30 Horizontal=1\nshow\n1 Vertical=-1\n1 Submit\n1\n1 Vertical=-1\n1 Submit\n1 Cancel\n"));
@@ -128,14 +128,14 @@ public class HubTests
     }
 
     [Fact]
-    public void H5_PauseExitGoesToMainMenuAndItsLevel1ButtonToLevel1()
+    public void PauseExitGoesToMainMenuAndItsLevel1ButtonToLevel1()
     {
         Assert.Contains("scene loaded: MainMenu\n", Hub().Scene("levelselection", "1 Cancel\n" + Down(6) + "1 Submit\n60\n"));
         Assert.Contains("scene loaded: Level1\n", Hub().Scene("levelselection", "1 Cancel\n" + Down(5) + "1 Submit\n60\n"));
     }
 
     [Fact]
-    public void L0_LoadingFillsTheBarAndLoadsTheChosenDoorsLevel()
+    public void LoadingFillsTheBarAndLoadsTheChosenDoorsLevel()
     {
         var output = Hub().Scene("levelselection", "144 Horizontal=1\n1 Action\n60\n30\nshow\n40\n");
         Assert.Contains("  Bar (0, 0) image alpha 1 fill 0.5\n  Percent (0, -1) text \"50%\"\n", output);

@@ -8,7 +8,7 @@ using static Run;
 public class LevelTests
 {
     [Fact]
-    public void L1_WalkJumpFloorsWallsCeilingAndCamera()
+    public void WalkJumpFloorsWallsCeilingAndCamera()
     {
         var s = Shows(new Run().Scene("Level1",
             "20\n1 Jump\n5\nshow\n20\nshow\n" +         // a tap
@@ -32,7 +32,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L2_AttackHitboxFollowsTheClipEventsWithACooldown()
+    public void AttackHitboxFollowsTheClipEventsWithACooldown()
     {
         var s = Shows(new Run().Scene("Level1", "20\n1 Fire1\n8\nshow\n12\nshow\n3\n1 Fire1\n8\nshow\n10\n1 Fire1\n8\nshow\n"));
         Assert.Equal("Hitbox (0.8, 0.91)", Line(s[0], "Hitbox"));
@@ -43,7 +43,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L3_ItemsCountPlayTheirEffectsAndTheShieldTakesTheFire()
+    public void ItemsCountPlayTheirEffectsAndTheShieldTakesTheFire()
     {
         // a minute of bobbing first: the coins still float at their place
         var s = Shows(new Run().Scene("Level1", "3620\n40 Horizontal=-1\nshow\n175 Horizontal=1\nshow\n80 Horizontal=1\nshow\n30 Horizontal=1\nshow\n"));
@@ -65,7 +65,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L4_DeathFadesAndResetsTheLevelThenGameOverAndExit()
+    public void DeathFadesAndResetsTheLevelThenGameOverAndExit()
     {
         var run = HubTests.Hub();
         var s = Shows(run.Scene("Level1",
@@ -94,7 +94,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L3_L4_L5_HundredItemsGiveALifeAndRestartThroughTheHubBringsBackWhatTheLevelBeganWith()
+    public void HundredItemsGiveALifeAndRestartThroughTheHubBringsBackWhatTheLevelBeganWith()
     {
         var run = new Run();
         run.WriteSave(new Game { index = 1, CoinsLevel = new byte[3], TimeLevel = new[] { "0000", "0000", "0000" }, DragonKeys = new bool[3], itemsLifes = 99 });
@@ -112,7 +112,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void L6_PauseFreezesShowsTheSettingsAndSavesThemOnResume()
+    public void PauseFreezesShowsTheSettingsAndSavesThemOnResume()
     {
         var run = new Run();
         var s = Shows(run.Scene("Level1",

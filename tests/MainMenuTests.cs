@@ -10,7 +10,7 @@ public class MainMenuTests
 
 
     [Fact]
-    public void M1_IntroFadesLogosAndTitleThenPressStartOpensMenuWithNewGameSelected()
+    public void IntroFadesLogosAndTitleThenPressStartOpensMenuWithNewGameSelected()
     {
         var shows = Shows(new Run().Scene("MainMenu", "30\nshow\n120\nshow\n420\nshow\n1 Submit\n40\nshow\n1 Vertical=-1\n1\n1 Vertical=-1\nshow\n"));
         Assert.Contains("MasterVol=-80", shows[0]);
@@ -37,7 +37,7 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void M2_NewGameFadesOutSavesAFreshGameAndLoadsLevelSelection()
+    public void NewGameFadesOutSavesAFreshGameAndLoadsLevelSelection()
     {
         var run = new Run();
         var output = run.Scene("MainMenu", ToMenu + "1 Submit\n30\nshow\n100\n");
@@ -49,7 +49,7 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void M3_ContinueIsSkippedWithoutASaveAndLoadsLevelSelectionWithOne()
+    public void ContinueIsSkippedWithoutASaveAndLoadsLevelSelectionWithOne()
     {
         var run = new Run();
         var shows = Shows(run.Scene("MainMenu", ToMenu + "show\n1 Vertical=-1\n1\nshow\n"));
@@ -73,7 +73,7 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void M4_OptionsSetResolutionFullscreenAndVolumesKeptForTheNextStartAndExitQuits()
+    public void OptionsSetResolutionFullscreenAndVolumesKeptForTheNextStartAndExitQuits()
     {
         var run = new Run();
         string options = "1 Vertical=-1\n1\n1 Submit\n1\n";

@@ -2,7 +2,7 @@ using Xunit;
 using static Run;
 using static LevelTests;
 
-/// <summary>Level1's props and hazards (job L7), started directly; map in the README.</summary>
+/// <summary>Level1's props and hazards, started directly; map in the README.</summary>
 public class PropTests
 {
     /// <summary>Jumps the fire, lands before the dragon key and takes it.</summary>
@@ -15,7 +15,7 @@ public class PropTests
     const string Reset = "150 Horizontal=-1\n120\nshow\n";
 
     [Fact]
-    public void L7_StatueBreaksShowsItsPiecesFor5sAndComesBackOnReset()
+    public void StatueBreaksShowsItsPiecesFor5sAndComesBackOnReset()
     {
         var s = Shows(new Run().Scene("Level1", PastFire + "110 Horizontal=1\n1 Fire1\n15\nshow\n300\nshow\n" + Reset));
         Assert.Contains("Statue (22, 1) collider off", s[0]);
@@ -29,7 +29,7 @@ public class PropTests
     }
 
     [Fact]
-    public void L7_KeyDoorShowsItsPromptsAndOpensWithTheKeyUntilReset()
+    public void KeyDoorShowsItsPromptsAndOpensWithTheKeyUntilReset()
     {
         // the key jumped over too: the first prompt, then Action swaps it for the second
         var s = Shows(new Run().Scene("Level1", PastFire + "34 Horizontal=1\n30 Horizontal=1 Jump\n80 Horizontal=1\nshow\n1 Action\n1\nshow\n"));
@@ -47,7 +47,7 @@ public class PropTests
     }
 
     [Fact]
-    public void L7_LeverLiftsItsDoorAndTheVanishingPlatformDropsThePlayerAndComesBack()
+    public void LeverLiftsItsDoorAndTheVanishingPlatformDropsThePlayerAndComesBack()
     {
         var s = Shows(new Run().Scene("Level1", DoorOpened + "50 Horizontal=1\nshow\n1 Action\n1\nshow\n" +
             "60 Horizontal=1\n30 Horizontal=1 Jump\n40\nshow\n50\nshow\n90\nshow\n180\nshow\n"));
@@ -67,7 +67,7 @@ public class PropTests
     }
 
     [Fact]
-    public void L5_ASwingThatReachesTheGoalIsNoWin()
+    public void ASwingThatReachesTheGoalIsNoWin()
     {
         // the player stops short of the goal and its hitbox enters it: the level goes on and can be paused
         var s = Shows(new Run().Scene("Level1", LeverPulled + "220 Horizontal=1\n62\n55 Horizontal=1\n1 Fire1\n30\n1 Cancel\n5\nshow\n"))[0];
@@ -75,7 +75,7 @@ public class PropTests
     }
 
     [Fact]
-    public void L7_SpearAndMovingPlatformMoveToAndFroAndTheSpearKills()
+    public void SpearAndMovingPlatformMoveToAndFroAndTheSpearKills()
     {
         var s = Shows(new Run().Scene("Level1", "20\nshow\n30\nshow\n60\nshow\n60\nshow\n60\nshow\n"));
         // the spear rises in 0.5 s, falls in 0.5 s and rests 1 s, again; its sound loops
