@@ -45,8 +45,8 @@ public static partial class Scenes
 
         // A solid platform with a trigger on top that feels the player standing on it.
         var vanish = Parts.Block("VanishPlatform", 35, 2.5f, 3, 0.3f);
-        var feet = vanish.Box(3, 0.5f, true);
-        feet.center = new Vector3(0, 0.1f, 0);
+        var topTrigger = vanish.Box(3, 0.5f, true);
+        topTrigger.center = new Vector3(0, 0.1f, 0);
         Host.Obj("PlatformMesh", vanish.transform).AddComponent<MeshRenderer>();
         vanish.AddComponent<VanishPlatform>().Set("timeToReappear", 2f).Set("colliderVanishPercentage", 0.5f)
             .Set("platformCollider", vanish.GetComponent<BoxCollider>());

@@ -79,11 +79,11 @@ public static partial class Scenes
         var archer = Enemy("Archer", 108, null, 0.9f);
         archer.AddComponent<ArcherController>().Set("xAttackDistance", 10f).Set("yAttackDistance", 3f)
             .Set("arrowOrigin", new Vector3(-1, 0.3f, 0));
-        var bow = Animation<ArcherAnimation>(archer, -90, null).GetComponent<Animator>();
-        bow.AddClipEvent("attacking", 0.3f, "PickArrow");
-        bow.AddClipEvent("attacking", 0.6f, "DrawBow");
-        bow.AddClipEvent("attacking", 0.9f, "ShootArrow");
-        bow.AddClipLoop("attacking", 1.2f, "die");
+        var archerAnimator = Animation<ArcherAnimation>(archer, -90, null).GetComponent<Animator>();
+        archerAnimator.AddClipEvent("attacking", 0.3f, "PickArrow");
+        archerAnimator.AddClipEvent("attacking", 0.6f, "DrawBow");
+        archerAnimator.AddClipEvent("attacking", 0.9f, "ShootArrow");
+        archerAnimator.AddClipLoop("attacking", 1.2f, "die");
         Audio<ArcherAudio>(archer, ("pickArrowClips", "pick arrow"), ("drawBowClips", "draw bow"), ("shootArrowClips", "shoot arrow"), ("deathClips", "archer death"));
 
         var armor = Enemy("Armor", 124, true);
@@ -106,11 +106,11 @@ public static partial class Scenes
         Host.Obj("Model", batWave.transform).AddComponent<MeshRenderer>();
 
         var flyer = Enemy("FlyingMutant", 200, null, 4, 1, 1);
-        var slam = Hitbox(flyer, 0, 0, 1);
-        slam.SetActive(true);
+        var flyerHitbox = Hitbox(flyer, 0, 0, 1);
+        flyerHitbox.SetActive(true);
         flyer.AddComponent<FlyingMutant>().Set("triggerDist", 6f).Set("relativePos", new Vector3(3, 3, 0)).Set("hRelative", 1f)
             .Set("acc", 0.1f).Set("maxSpeed", 6f).Set("attackingSpeed", 6f).Set("delay", 2f)
-            .Set("normalCollider", flyer.GetComponent<Collider>()).Set("attackCollider", slam.GetComponent<Collider>());
+            .Set("normalCollider", flyer.GetComponent<Collider>()).Set("attackCollider", flyerHitbox.GetComponent<Collider>());
         Host.Obj("Model", flyer.transform).AddComponent<MeshRenderer>();
     }
 
@@ -127,7 +127,7 @@ public static partial class Scenes
         enemy.AddComponent<Rigidbody>();
         if (facingRight == null) return enemy;
         body.center = new Vector3(0, h / 2, 0);
-        Parts.Movement(enemy, 2, 1 << Parts.Ground);
+        Parts.Movement(enemy, 2, 1 << Parts.GroundLayer);
         var hitbox = Hitbox(enemy, facingRight.Value ? 0.8f : -0.8f, 0.9f, 0.8f);
         enemy.AddComponent<Attack>().Set("attackCollider", hitbox).Set("secondsActiveCollider", 0.2f);
         return enemy;

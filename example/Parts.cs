@@ -10,13 +10,13 @@ using UnityEngine.UI;
 
 public static class Parts
 {
-    public const int Ground = 8, PlayerLayer = 9, EnemyLayer = 10;
+    public const int GroundLayer = 8, PlayerLayer = 9, EnemyLayer = 10;
 
     /// <summary>A solid block (floor, wall, ceiling) whose top-left corner is at (x, top).</summary>
     public static GameObject Block(string name, float x, float top, float width, float height)
     {
         var go = Host.Obj(name, null, x + width / 2, top - height / 2);
-        go.layer = Ground;
+        go.layer = GroundLayer;
         go.Box(width, height);
         return go;
     }
@@ -60,7 +60,7 @@ public static class Parts
         player.Box(0.8f, 1.8f).center = new Vector3(0, 0.9f, 0);
         player.AddComponent<Rigidbody>();
         player.AddComponent<PlayerInput>();
-        Movement(player, 5, (1 << Ground) | (1 << EnemyLayer)).Set("canKillEnemiesFallingOnThem", true);
+        Movement(player, 5, (1 << GroundLayer) | (1 << EnemyLayer)).Set("canKillEnemiesFallingOnThem", true);
 
         var hitbox = Host.Obj("Hitbox", player.transform, 0.8f, 0.9f);
         hitbox.Box(0.8f, 1f, true);

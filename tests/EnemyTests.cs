@@ -139,8 +139,8 @@ public class EnemyTests
         Assert.Contains("playing bat death", Of(s[1], "Bat", "Audio"));
         foreach (var show in new[] { s[2], s[3] })
         {
-            var bat = Of(show, "BatWave");
-            Assert.Equal(1.5f * MathF.Cos(Pos(bat, 0)), Pos(bat, 1), 1);
+            var batWave = Of(show, "BatWave");
+            Assert.Equal(1.5f * MathF.Cos(Pos(batWave, 0)), Pos(batWave, 1), 1);
         }
         Assert.True(Pos(Of(s[3], "BatWave"), 0) < Pos(Of(s[2], "BatWave"), 0));
         Assert.Equal(0.31f, Pos(Of(s[2], "Bat"), 1), 2);              // the dead bat fell to the floor

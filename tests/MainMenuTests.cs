@@ -43,9 +43,8 @@ public class MainMenuTests
         var output = run.Scene("MainMenu", ToMenu + "1 Submit\n30\nshow\n100\n");
         Assert.Contains("BlackPanel (0, 0) image alpha 0.5", Shows(output)[0]);
         Assert.EndsWith("scene loaded: levelselection\n", output);
-        string file = run.SaveFile;
         Assert.Equal("{\"index\":0,\"CoinsLevel\":[0,0,0],\"TimeLevel\":[\"0000\",\"0000\",\"0000\"],\"DragonKeys\":[false,false,false],\"itemsLifes\":0,\"lifes\":3}",
-            File.ReadAllText(file));
+            File.ReadAllText(run.SaveFile));
     }
 
     [Fact]

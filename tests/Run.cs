@@ -35,12 +35,12 @@ public sealed class Run
     /// <summary>Runs the game's own SaveLoad with HOME pointed at this run's folder.</summary>
     public T WithHome<T>(Func<T> action)
     {
-        var ruta = typeof(SaveLoad).GetField("ruta", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
-        string home = Environment.GetEnvironmentVariable("HOME");
+        var pathField = typeof(SaveLoad).GetField("ruta", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+        string previousHome = Environment.GetEnvironmentVariable("HOME");
         Environment.SetEnvironmentVariable("HOME", Home);
-        ruta.SetValue(null, null);
+        pathField.SetValue(null, null);
         try { return action(); }
-        finally { ruta.SetValue(null, null); Environment.SetEnvironmentVariable("HOME", home); }
+        finally { pathField.SetValue(null, null); Environment.SetEnvironmentVariable("HOME", previousHome); }
     }
 
     /// <summary>The screens printed by `show`, in order.</summary>
