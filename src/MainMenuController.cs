@@ -78,20 +78,20 @@ public class MainMenuController : MonoBehaviour
         musicSlider.value = value;
         audiomanager.ChangeMusicVolume(value);
 
-        string res = PlayerPrefs.GetString("Resolution", resolutions[0]);
+        string savedRes = PlayerPrefs.GetString("Resolution", resolutions[0]);
         // If the saved resolution is not in the list, resIndex keeps its current value.
         for (int i = 0; i < resolutions.Length; i++)
         {
-            if (resolutions[i].Equals(res))
+            if (resolutions[i].Equals(savedRes))
             {
                 resIndex = i;
                 break;
             }
         }
-        string[] _res = resolutions[resIndex].Split(' ');
-        resolutionText.text = string.Format("{0}x{1}", _res[0], _res[1]);
+        string[] res = resolutions[resIndex].Split(' ');
+        resolutionText.text = string.Format("{0}x{1}", res[0], res[1]);
         // This uses the current fullscreen flag; the saved flag is applied on the next lines.
-        Screen.SetResolution(int.Parse(_res[0]), int.Parse(_res[1]), Screen.fullScreen);
+        Screen.SetResolution(int.Parse(res[0]), int.Parse(res[1]), Screen.fullScreen);
 
         int fullscreen = PlayerPrefs.GetInt("Fullscreen", 1);
         Screen.fullScreen = fullscreen == 1;

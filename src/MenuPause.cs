@@ -97,23 +97,23 @@ public class MenuPause : MonoBehaviour
     {
         AudioManager ad = FindObjectOfType<AudioManager>();
 
-        float f = 0;
+        float volume = 0;
 
-        f = PlayerPrefs.GetFloat("SFXVol", 1);
+        volume = PlayerPrefs.GetFloat("SFXVol", 1);
         // Listeners are added before the value is set, so setting the value also pushes it to the
         // AudioManager.
         sfxSlider.onValueChanged.AddListener(delegate {
             ad.ChangeSFXVolume(sfxSlider.value);
         });
-        sfxSlider.value = f;
-        ad.ChangeSFXVolume(f);
+        sfxSlider.value = volume;
+        ad.ChangeSFXVolume(volume);
 
-        f = PlayerPrefs.GetFloat("MusicVol", 1);
+        volume = PlayerPrefs.GetFloat("MusicVol", 1);
         musicSlider.onValueChanged.AddListener(delegate {
             ad.ChangeMusicVolume(musicSlider.value);
         });
-        musicSlider.value = f;
-        ad.ChangeMusicVolume(f);
+        musicSlider.value = volume;
+        ad.ChangeMusicVolume(volume);
 
 
         int height;
@@ -121,11 +121,11 @@ public class MenuPause : MonoBehaviour
 
         // If the saved string is not in the list, resIndex stays 0 and the first resolution is
         // used.
-        string s = PlayerPrefs.GetString("Resolution", resolutions[0]);
+        string savedRes = PlayerPrefs.GetString("Resolution", resolutions[0]);
 
         for (int i = 0; i < resolutions.Length; i++)
         {
-            if(resolutions[i].Equals(s))
+            if(resolutions[i].Equals(savedRes))
             {
                 resIndex = i;
                 break;
@@ -164,9 +164,9 @@ public class MenuPause : MonoBehaviour
         {
             resIndex = 0;
         }
-        string[] r = resolutions[resIndex].Split(' ');
-        resolutionText.text = string.Format("{0}x{1}", r[0], r[1]);
-        Screen.SetResolution(int.Parse(r[0]), int.Parse(r[1]), Screen.fullScreen);
+        string[] res = resolutions[resIndex].Split(' ');
+        resolutionText.text = string.Format("{0}x{1}", res[0], res[1]);
+        Screen.SetResolution(int.Parse(res[0]), int.Parse(res[1]), Screen.fullScreen);
     }
 
     public void SwitchFullScreen()
